@@ -201,7 +201,7 @@ public class Movement : MonoBehaviour
 
             // Rotates the body so its up matches the ship's up before applying yaw, so walking
             // stays aligned when the ship turns.
-            localUp = GameUtility.LocalToWorldVector(transform.rotation, Vector3.up);
+            localUp = PlanetObject.LocalToWorldVector(transform.rotation, Vector3.up);
 
             Vector3 shipUp = GameObject.FindGameObjectWithTag("Ship").transform.up;
 
@@ -240,7 +240,7 @@ public class Movement : MonoBehaviour
                 inWater = false;
             }
 
-            localUp = GameUtility.LocalToWorldVector(transform.rotation, Vector3.up);
+            localUp = PlanetObject.LocalToWorldVector(transform.rotation, Vector3.up);
 
             // Aligns the body's up to the outward radial direction so the player stands upright
             // anywhere on the sphere.
@@ -613,7 +613,7 @@ public class PlayerInfo : MonoBehaviour
             getText.text = getText.text + "+" + getInfo.Value.amount + " " + Items.get[getInfo.Key].name + "\n";
         }
         
-        if (Items.get[equippedItem].itemType == ItemType.Weapon)
+        if (equippedItem != ItemID.None && Items.get[equippedItem].itemType == ItemType.Weapon)
         {
             Weapon weaponItem = (Weapon)Items.get[equippedItem];
             TopRightText.text = weaponItem.magCapacity + "/" + weaponItem.magCapacity;

@@ -1,0 +1,5 @@
+public enum FoodType
+{
+    Normal,
+    No,
+}

@@ -1,0 +1,4 @@
+public static class InputIcons
+{
+    public static void UpdateInputs() { }
+}

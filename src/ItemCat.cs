@@ -1,0 +1,9 @@
+public enum ItemCat
+{
+    All,
+    Material,
+    Food,
+    Aid,
+    Weapon,
+    Misc,
+}

@@ -1,0 +1,8 @@
+public enum ItemType
+{
+    Material,
+    Consumable,
+    Melee,
+    Gun,
+    Weapon,
+}

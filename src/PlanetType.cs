@@ -1,0 +1,12 @@
+public enum PlanetType
+{
+    Habitable,
+    Temperate,
+    Desert,
+    Heatwave,
+    Winter,
+    Freezing,
+    Toxic,
+    Radioactive,
+    Dead,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SystemMenu : MonoBehaviour
+{
+    public void LoadSystemMenu() { }
+}

@@ -1,0 +1,50 @@
+// Stand-in for Unity's post-processing package (written for this project, not Unity's code).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Rendering.PostProcessing
+{
+    public class PostProcessEffectSettings : ScriptableObject
+    {
+        public bool active = true;
+    }
+
+    public class ParameterOverride<T>
+    {
+        public T value;
+        public bool overrideState;
+    }
+
+    public enum ScreenSpaceReflectionPreset { Lower, Low, Medium, High, Higher, Ultra, Overkill, Custom }
+    public sealed class ScreenSpaceReflectionPresetParameter : ParameterOverride<ScreenSpaceReflectionPreset> { }
+
+    public sealed class ScreenSpaceReflections : PostProcessEffectSettings
+    {
+        public ScreenSpaceReflectionPresetParameter preset = new ScreenSpaceReflectionPresetParameter();
+    }
+
+    public sealed class AmbientOcclusion : PostProcessEffectSettings { }
+    public sealed class Bloom : PostProcessEffectSettings { }
+
+    public sealed class PostProcessProfile : ScriptableObject
+    {
+        public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
+        public T AddSettings<T>() where T : PostProcessEffectSettings, new() { var s = new T(); settings.Add(s); return s; }
+        public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
+        {
+            outSetting = settings.OfType<T>().FirstOrDefault();
+            return outSetting != null;
+        }
+    }
+
+    public sealed class PostProcessVolume : MonoBehaviour
+    {
+        public PostProcessProfile profile;
+    }
+}
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object { }
+}
