@@ -26,6 +26,10 @@ namespace UnityEngine.InputSystem
     public static class InputSystem
     {
         public static List<InputDevice> devices = new List<InputDevice>();
+        /// <summary>Host API: the control (a path such as "&lt;Keyboard&gt;/tab") is held for the next frames.</summary>
+        public static void Hold(string controlPath, int frames) { }
+        /// <summary>Host API: a 2D control (such as "&lt;Mouse&gt;/delta") reads this value for the next frame.</summary>
+        public static void Move(string controlPath, Vector2 value) { }
         internal static void OnFrameStart() { }
         internal static void Reset() { }
     }

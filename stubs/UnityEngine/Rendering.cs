@@ -19,6 +19,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
+        /// <summary>Stand-in only: the properties set, by name.</summary>
+        public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; }
         public void SetFloat(string name, float value) { }
@@ -61,6 +63,8 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active;
+        /// <summary>Stand-in only: the passes blitted into this texture, in order.</summary>
+        public readonly List<Material> passes = new List<Material>();
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) { this.width = width; this.height = height; }
         public RenderTextureDescriptor descriptor => new RenderTextureDescriptor { width = width, height = height };
         public static RenderTexture GetTemporary(RenderTextureDescriptor desc) => new RenderTexture(desc.width, desc.height, desc.depthBufferBits);
@@ -79,6 +83,8 @@ namespace UnityEngine
         public Color backgroundColor;
         public RenderTexture targetTexture;
         public DepthTextureMode depthTextureMode;
+        /// <summary>Stand-in only: the destination of the main camera's last frame.</summary>
+        public static RenderTexture lastRendered;
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
         public void Render() { }
         internal static void RenderFrame() { }
