@@ -9,7 +9,7 @@ public class Controls
 
     public class GroundActions
     {
-        public InputAction Move = new InputAction(), Jump = new InputAction(), Sprint = new InputAction(), ToggleSprint = new InputAction(), Flashlight = new InputAction(), Look = new InputAction(), NoGravRotate = new InputAction();
+        public InputAction Move = new InputAction(), Jump = new InputAction(), Sprint = new InputAction(), ToggleSprint = new InputAction(), Flashlight = new InputAction(), Look = new InputAction(), NoGravRotate = new InputAction(), Use = new InputAction();
     }
 
     public MenuActions Menu = new MenuActions();
