@@ -1,0 +1,116 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MainMenuTests : EngineTest
+{
+    static string SavePath(int i) => Path.Combine(Application.persistentDataPath, "save" + i + ".dat");
+
+    static void StartGame()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Engine.Step();
+    }
+
+    static void Click(string name)
+    {
+        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+        Engine.Step();
+    }
+
+    static string SlotText(int i) => GameObject.Find("Slot " + i).GetComponentInChildren<TMP_Text>().text;
+
+    [Fact]
+    public void FirstStartWritesDefaultConfigAndLaterStartKeepsIt()
+    {
+        StartGame();
+        Assert.Equal(JsonUtility.ToJson(new Config()), File.ReadAllText(ConfigFile.ConfigPath));
+        ConfigFile.Set(CS.FOV, 0.25f);
+        Engine.Reset();
+        StartGame();
+        Assert.Equal(0.25f, (float)ConfigFile.Get(CS.FOV));
+    }
+
+    [Fact]
+    public void PlayShowsTheFiveSlotsAndBackReturns()
+    {
+        SaveFormatter.Save(0, new FormattedSave { valid = true, inventory = "{}" });
+        File.WriteAllText(SavePath(1), JsonUtility.ToJson(new FormattedSave()));
+        StartGame();
+        Click("Play");
+        Assert.Equal(new[] { "Save 0", "Invalid", "Empty", "Empty", "Empty" }, Enumerable.Range(0, 5).Select(SlotText));
+        Assert.Null(GameObject.Find("Title"));
+        Click("Back");
+        Assert.NotNull(GameObject.Find("Title"));
+        Assert.Null(GameObject.Find("Slot 0"));
+    }
+
+    [Fact]
+    public void DeleteRemovesTheSlotFile()
+    {
+        SaveFormatter.Save(2, new FormattedSave { valid = true, inventory = "{}" });
+        StartGame();
+        Click("Play");
+        Assert.Equal("Save 2", SlotText(2));
+        Click("Delete 2");
+        Assert.False(File.Exists(SavePath(2)));
+        Assert.Equal("Empty", SlotText(2));
+    }
+
+    [Fact]
+    public void ContinueAppliesTheSave()
+    {
+        SaveFormatter.Save(1, new FormattedSave
+        {
+            valid = true, insideShip = true, playerX = 10, playerY = 20, playerZ = 30, playerRotationY = 45,
+            shipX = 5, shipY = 6, shipZ = 7, shipLanded = true, systemX = 3, systemY = 4, fuel = 7,
+            inventory = "{" + (int)ItemID.Copper + ":3}", sunRotationX = 10,
+        });
+        StartGame();
+        Click("Play");
+        Click("Slot 1");
+        Engine.Run(0.1f);
+        Assert.Equal(new[] { "TestScene" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Assert.True(player.transform.position == new Vector3(10, 20, 30));
+        Assert.True(player.GetComponent<Movement>().insideShip);
+        Assert.Equal(3, player.GetComponent<PlayerInfo>().inventory[ItemID.Copper]);
+        Assert.Single(player.GetComponent<PlayerInfo>().inventory);
+        Assert.Equal(new Vector3(5, 6, 7), GameObject.FindGameObjectWithTag("Ship").transform.position);
+        Assert.True(GameObject.FindGameObjectWithTag("Ship").GetComponent<NewShipMovement>().landed);
+        Assert.Equal(new Vector3Int(3, 4, 0), PlayerInfo.System);
+        Assert.Equal(7, PlayerPrefs.GetInt("Fuel"));
+        Assert.Equal(1, PlayerPrefs.GetInt("currentSave"));
+        Assert.Equal(10f, GameObject.FindGameObjectWithTag("MainLight").transform.eulerAngles.x, 3);
+    }
+
+    [Fact]
+    public void NewGameStartsWithNoFuelInARandomSystem()
+    {
+        PlayerPrefs.SetInt("Fuel", 9);
+        StartGame();
+        Click("Play");
+        Click("Slot 4");
+        Engine.Run(0.1f);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Fuel", -1));
+        Vector3Int system = PlayerInfo.System;
+        Assert.InRange(system.x, -1000, 999);
+        Assert.InRange(system.y, -1000, 999);
+        Assert.Equal(0, system.z);
+        Assert.Equal(4, PlayerPrefs.GetInt("currentSave"));
+    }
+
+    [Fact]
+    public void QuitEndsTheProgram()
+    {
+        StartGame();
+        Click("Quit");
+        Assert.True(Engine.quitRequested);
+    }
+}
