@@ -20,13 +20,14 @@ public class CraftingList : MonoBehaviour
             ItemID product = recipe.Key;
             if (cat != ItemCat.All && Items.get[product].itemCat != cat) { continue; }
             GameObject slot = Instantiate(slotPrefab, container);
-            slot.name = "Craft " + Items.get[product].name;
-            // The prefab's texts in order: product, amount, ingredients.
+            // The prefab: a button with the product text, then the amount and ingredients texts.
             TMPro.TMP_Text[] texts = slot.GetComponentsInChildren<TMPro.TMP_Text>(true);
             texts[0].text = Items.get[product].name;
             texts[1].text = "x" + Items.recipeAmount[product];
             texts[2].text = string.Join("\n", recipe.Value.Select(i => i.Value + " " + Items.get[i.Key].name));
-            slot.GetComponent<Button>().onClick.AddListener(() => Craft(product));
+            Button button = slot.GetComponentInChildren<Button>(true);
+            button.name = "Craft " + Items.get[product].name;
+            button.onClick.AddListener(() => Craft(product));
             slots.Add(slot);
         }
     }

@@ -23,13 +23,14 @@ public class ItemList : MonoBehaviour
             Item item = Items.get[entry.Key];
             if (cat != ItemCat.All && item.itemCat != cat) { continue; }
             GameObject slot = Instantiate(slotPrefab, container);
-            slot.name = item.name;
-            // The prefab's texts in order: name, count.
+            // The prefab: a button with the name text, then the count text.
             TMPro.TMP_Text[] texts = slot.GetComponentsInChildren<TMPro.TMP_Text>(true);
             texts[0].text = item.name;
             texts[1].text = entry.Value.ToString();
             ItemID id = entry.Key;
-            slot.GetComponent<Button>().onClick.AddListener(() => Use(id));
+            Button button = slot.GetComponentInChildren<Button>(true);
+            button.name = item.name;
+            button.onClick.AddListener(() => Use(id));
             slots.Add(slot);
         }
     }

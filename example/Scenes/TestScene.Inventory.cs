@@ -18,5 +18,28 @@ public static partial class Scenes
         Field(main, "itemList", inventory.GetComponent<ItemList>());
         Field(main, "craftingList", inventory.GetComponent<CraftingList>());
         Field(main, "systemMenu", inventory.GetComponent<SystemMenu>());
+
+        // Category tabs, then the item slots, the crafting slots and the system map.
+        ItemList itemList = inventory.GetComponent<ItemList>();
+        Transform tabs = Make("Categories", panel.transform, typeof(RectTransform)).transform;
+        foreach (ItemCat cat in System.Enum.GetValues(typeof(ItemCat)))
+            MakeButton(cat.ToString(), tabs, cat.ToString(), () => { itemList.DestroySlots(); itemList.CreateSlots(cat); });
+        GameObject itemSlot = Make("Item Slot", prefabs, typeof(RectTransform));
+        MakeButton("Button", itemSlot.transform, "");
+        Label("Count", itemSlot.transform);
+        Field(itemList, "slotPrefab", itemSlot);
+        Field(itemList, "container", Make("Items", panel.transform, typeof(RectTransform)).transform);
+        CraftingList craftingList = inventory.GetComponent<CraftingList>();
+        GameObject craftSlot = Make("Craft Slot", prefabs, typeof(RectTransform));
+        MakeButton("Button", craftSlot.transform, "");
+        Label("Amount", craftSlot.transform);
+        Label("Ingredients", craftSlot.transform);
+        Field(craftingList, "slotPrefab", craftSlot);
+        Field(craftingList, "container", Make("Crafting", panel.transform, typeof(RectTransform)).transform);
+        SystemMenu systemMenu = inventory.GetComponent<SystemMenu>();
+        Transform map = Make("System Map", panel.transform, typeof(RectTransform)).transform;
+        Field(systemMenu, "systemText", Label("System", map));
+        Field(systemMenu, "planetsText", Label("Planets", map));
+        Field(systemMenu, "fuelText", Label("Fuel", map));
     }
 }
