@@ -27,6 +27,9 @@ public static partial class Scenes
         manager.ContainerScrollbar.onValueChanged.AddListener(v => manager.ScrollbarUpdate(manager.ContainerScrollbar));
         manager.SliderTabScrollbar = Make("Sections Scrollbar", managerObject.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
         manager.SliderTabScrollbar.onValueChanged.AddListener(v => manager.ScrollbarUpdateSections());
+        // Their own labels, so that they are not named after the options beside them.
+        Label("Label", manager.ContainerScrollbar.transform, "Options Scrollbar");
+        Label("Label", manager.SliderTabScrollbar.transform, "Sections Scrollbar");
         manager.SliderOption = Option("Slider Option", typeof(Slider));
         manager.DropdownOption = Option("Dropdown Option", typeof(TMP_Dropdown));
         manager.ButtonOption = Option("Button Option", typeof(Button));

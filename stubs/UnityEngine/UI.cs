@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI, TextMeshPro, event system and Animator (written for this project,
-// not Unity's code).
+// not Unity's code). Value setters fire onValueChanged only when the value changes.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        [System.NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
     }
@@ -22,10 +22,20 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
+    /// <summary>The enabled event system is current; it holds the selected object.</summary>
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current;
-        public GameObject currentSelectedGameObject;
+        public static EventSystem current { get; private set; }
+        [System.NonSerialized] GameObject selected;
+        public GameObject currentSelectedGameObject => selected;
+        public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
+
+        void OnEnable() => current = this;
+
+        void OnDisable()
+        {
+            if (current == this) current = null;
+        }
     }
 }
 
@@ -46,7 +56,10 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public void Select() { }
+        public void Select()
+        {
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
     }
 
     public class Button : Selectable
@@ -59,14 +72,38 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float value;
+        public float minValue, maxValue = 1;
+        float current;
+
+        public float value
+        {
+            get => current;
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
     }
 
     public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn;
+        bool on;
+
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (value == on) return;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }
 
@@ -84,11 +121,26 @@ namespace TMPro
 
     public class TMP_Dropdown : Selectable
     {
-        public class OptionData { public string text; }
+        [System.Serializable] public class OptionData { public string text; }
         public class DropdownEvent : UnityEvent<int> { }
         public DropdownEvent onValueChanged = new DropdownEvent();
         public List<OptionData> options = new List<OptionData>();
-        public int value;
+        int current;
+
+        /// <summary>Clamped to the options; with none, it stays as it is.</summary>
+        public int value
+        {
+            get => current;
+            set
+            {
+                if (options.Count == 0) return;
+                int v = Mathf.Clamp(value, 0, options.Count - 1);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+
         public void AddOptions(List<OptionData> data) => options.AddRange(data);
     }
 
@@ -96,6 +148,18 @@ namespace TMPro
     {
         public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public string text = "";
+        string current = "";
+
+        public string text
+        {
+            get => current;
+            set
+            {
+                value ??= "";
+                if (value == current) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }
