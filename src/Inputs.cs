@@ -1,3 +1,11 @@
+/// <summary>
+/// The inputs that have an icon on screen.
+/// </summary>
 public enum Inputs
 {
+    Inventory,
+    Menu,
+    Jump,
+    Flashlight,
+    Use
 }

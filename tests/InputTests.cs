@@ -1,0 +1,75 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+public class InputTests : EngineTest
+{
+    static Controls EnabledControls()
+    {
+        var controls = new Controls();
+        controls.Enable();
+        return controls;
+    }
+
+    static void Press(string path)
+    {
+        InputSystem.Hold(path, 1);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void GamepadChangesDecidedInputAndIconsButMouseAfterKeyboardDoesNot()
+    {
+        var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CurrentControl>();
+        var debug = new GameObject("Debug").AddComponent<DebugTextUpdater>();
+        var text = debug.gameObject.AddComponent<TextMeshProUGUI>();
+        typeof(DebugTextUpdater).GetField("debugText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(debug, text);
+        Engine.Step();
+
+        Press("<Gamepad>/buttonSouth");
+        Assert.Contains("Decided input: Xbox Controller | ID3", text.text);
+        Assert.Equal("Y", InputIcons.current[Inputs.Inventory].name);
+
+        Press("<Keyboard>/tab");
+        Assert.Equal("Tab", InputIcons.current[Inputs.Inventory].name);
+        InputIcons.current.Clear();
+        Press("<Mouse>/leftButton");
+        Assert.Contains("Decided input: Mouse", text.text);
+        Assert.Empty(InputIcons.current);
+    }
+
+    [Fact]
+    public void ButtonIsTriggeredOnThePressFrameOnly()
+    {
+        Controls controls = EnabledControls();
+        InputSystem.Hold("<Keyboard>/tab", 3);
+        bool[] triggered = Enumerable.Range(0, 4).Select(_ => { Engine.Step(); return controls.Menu.Inventory.triggered; }).ToArray();
+        Assert.Equal(new[] { true, false, false, false }, triggered);
+    }
+
+    [Fact]
+    public void MoveCompositeReadsWAndDAsAUnitDiagonal()
+    {
+        Controls controls = EnabledControls();
+        InputSystem.Hold("<Keyboard>/w", 1);
+        InputSystem.Hold("<Keyboard>/d", 1);
+        Engine.Step();
+        Vector2 move = controls.Ground.Move.ReadValue<Vector2>();
+        Assert.Equal(Mathf.Sqrt(0.5f), move.x, 4);
+        Assert.Equal(Mathf.Sqrt(0.5f), move.y, 4);
+    }
+
+    [Fact]
+    public void HotkeyDigitDecodesToItsNumber()
+    {
+        Controls controls = EnabledControls();
+        Press("<Keyboard>/3");
+        Assert.True(controls.Menu.Hotkeys.triggered);
+        // PlayerInfo's decoding of the Hotkeys value.
+        Assert.Equal(3, Mathf.FloorToInt(Mathf.Log(Mathf.Floor(controls.Menu.Hotkeys.ReadValue<float>()), 2f) + 1f));
+    }
+}
