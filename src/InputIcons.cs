@@ -1,9 +1,13 @@
 using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
 using UnityEngine.InputSystem;
 
 /// <summary>
 /// Picks, for each input, the icon of the device in use: keyboard and mouse, an Xbox or a
-/// PlayStation controller. CurrentControl calls UpdateInputs when the device changes.
+/// PlayStation controller. CurrentControl calls UpdateInputs when the device changes. The HUD
+/// shows the icons in a text named "Input Icons" when the scene has one.
 /// </summary>
 public static class InputIcons
 {
@@ -36,6 +40,12 @@ public static class InputIcons
         foreach (InputInputIcon i in inputs)
         {
             current[i.input] = !(device is Gamepad) ? i.keyboardInputIcon : playstation ? i.playstationInputIcon : i.xboxInputIcon;
+        }
+
+        GameObject hud = GameObject.Find("Input Icons");
+        if (hud != null)
+        {
+            hud.GetComponent<TMP_Text>().text = string.Join(" | ", inputs.Select(i => i.input + " " + current[i.input].name));
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InputTests : EngineTest
@@ -22,23 +23,20 @@ public class InputTests : EngineTest
     [Fact]
     public void GamepadChangesDecidedInputAndIconsButMouseAfterKeyboardDoesNot()
     {
-        var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.AddComponent<Camera>();
-        cam.AddComponent<CurrentControl>();
-        var debug = new GameObject("Debug").AddComponent<DebugTextUpdater>();
-        var text = debug.gameObject.AddComponent<TextMeshProUGUI>();
-        typeof(DebugTextUpdater).GetField("debugText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(debug, text);
+        Scenes.Register();
+        SceneManager.LoadScene("TestScene");
         Engine.Step();
+        TMP_Text debug = GameObject.Find("Debug Text").GetComponent<TMP_Text>();
 
         Press("<Gamepad>/buttonSouth");
-        Assert.Contains("Decided input: Xbox Controller | ID3", text.text);
+        Assert.EndsWith("Decided input: Xbox Controller | ID3", debug.text);
         Assert.Equal("Y", InputIcons.current[Inputs.Inventory].name);
 
-        Press("<Keyboard>/tab");
+        Press("<Keyboard>/w");
         Assert.Equal("Tab", InputIcons.current[Inputs.Inventory].name);
         InputIcons.current.Clear();
         Press("<Mouse>/leftButton");
-        Assert.Contains("Decided input: Mouse", text.text);
+        Assert.EndsWith("Decided input: Mouse | ID2", debug.text);
         Assert.Empty(InputIcons.current);
     }
 
