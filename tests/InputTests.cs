@@ -1,4 +1,3 @@
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -44,9 +43,15 @@ public class InputTests : EngineTest
     public void ButtonIsTriggeredOnThePressFrameOnly()
     {
         Controls controls = EnabledControls();
-        InputSystem.Hold("<Keyboard>/tab", 3);
-        bool[] triggered = Enumerable.Range(0, 4).Select(_ => { Engine.Step(); return controls.Menu.Inventory.triggered; }).ToArray();
-        Assert.Equal(new[] { true, false, false, false }, triggered);
+        bool Triggered(int frames)
+        {
+            if (frames > 0) InputSystem.Hold("<Keyboard>/tab", frames);
+            Engine.Step();
+            return controls.Menu.Inventory.triggered;
+        }
+        Assert.Equal(new[] { true, false, false, false }, new[] { Triggered(3), Triggered(0), Triggered(0), Triggered(0) });
+        // Pressed again on the next frame, as two commands in a row: a new press each time.
+        Assert.Equal(new[] { true, true }, new[] { Triggered(1), Triggered(1) });
     }
 
     [Fact]

@@ -1,6 +1,5 @@
-// Stand-in for Unity's Input System package (written for this project, not Unity's code):
-// keyboard, mouse and gamepad with controls made on demand by path; actions with bindings,
-// 2DVector and 1DAxis composites and the scale processor; the host drives it.
+// Stand-in for Unity's Input System package (written for this project, not Unity's code): devices
+// with controls made on demand by path; actions with bindings, composites and the scale processor.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,7 +23,7 @@ namespace UnityEngine.InputSystem
     public enum InputActionType { Value, Button }
 
     // As Unity lists bindings: a composite ("2DVector", "1DAxis") is followed by its parts.
-    internal class InputBinding
+    public class InputBinding
     {
         public string name, path;
         public bool isComposite, isPartOfComposite;
@@ -47,7 +46,6 @@ namespace UnityEngine.InputSystem
         public TValue ReadValue<TValue>() where TValue : struct
         {
             Vector2 v = enabled ? value : default;
-            // float reads x; another type than float and Vector2 throws.
             return (TValue)(typeof(TValue) == typeof(float) ? v.x : (object)v);
         }
 
@@ -71,8 +69,10 @@ namespace UnityEngine.InputSystem
         {
             Vector2 last = value;
             value = Evaluate();
-            if (type == InputActionType.Button) performed = value.magnitude >= 0.5f && last.magnitude < 0.5f;
-            else performed = value != Vector2.zero && value != last;
+            // A control pressed anew while down (released and pressed in the frame) performs again.
+            bool again = bindings.Exists(b => InputSystem.Fresh(b.path));
+            if (type == InputActionType.Button) performed = value.magnitude >= 0.5f && (last.magnitude < 0.5f || again);
+            else performed = value != Vector2.zero && (value != last || again);
         }
 
         // The most actuated binding wins, as in Unity.
@@ -141,26 +141,19 @@ namespace UnityEngine.InputSystem
             return new CompositeSyntax(action);
         }
 
-        public struct BindingSyntax
+        public struct BindingSyntax(InputBinding binding)
         {
-            readonly InputBinding binding;
-            internal BindingSyntax(InputBinding binding) { this.binding = binding; }
-
             // Only scale(factor=N) is known.
             public BindingSyntax WithProcessor(string processor)
             {
-                const string prefix = "scale(factor=";
-                if (!processor.StartsWith(prefix) || !processor.EndsWith(")")) throw new NotSupportedException(processor);
-                binding.scale *= float.Parse(processor.Substring(prefix.Length, processor.Length - prefix.Length - 1), CultureInfo.InvariantCulture);
+                if (!processor.StartsWith("scale(factor=")) throw new NotSupportedException(processor);
+                binding.scale *= float.Parse(processor.Substring(13).TrimEnd(')'), CultureInfo.InvariantCulture);
                 return this;
             }
         }
 
-        public struct CompositeSyntax
+        public struct CompositeSyntax(InputAction action)
         {
-            readonly InputAction action;
-            internal CompositeSyntax(InputAction action) { this.action = action; }
-
             public CompositeSyntax With(string name, string path)
             {
                 action.bindings.Add(new InputBinding { name = name, path = path, isPartOfComposite = true });
@@ -179,40 +172,45 @@ namespace UnityEngine.InputSystem
         {
             public InputDevice device;
             public Vector2 value;
-            public Vector2? moved;
+            public Vector2? pending;
             public int holdFrames;
+            public bool fresh;
         }
 
         static InputSystem() { Reset(); }
 
         // Host API: the control (a path such as "<Keyboard>/tab") reads 1 for the next frames.
-        public static void Hold(string controlPath, int frames) => GetControl(controlPath).holdFrames = Math.Max(frames, 1);
+        public static void Hold(string controlPath, int frames)
+        {
+            Control c = GetControl(controlPath);
+            c.pending = new Vector2(1f, 0f);
+            c.holdFrames = frames - 1;
+        }
 
         // Host API: a 2D control (such as "<Mouse>/delta") reads this value for the next frame.
-        public static void Move(string controlPath, Vector2 value) => GetControl(controlPath).moved = value;
+        public static void Move(string controlPath, Vector2 value) => GetControl(controlPath).pending = value;
 
         static Control GetControl(string path)
         {
             if (controls.TryGetValue(path, out Control c)) return c;
-            int end = path.IndexOf(">/");
-            string layout = path.StartsWith("<") && end > 0 ? path.Substring(1, end - 1) : "";
-            InputDevice device = devices.Find(d => string.Equals(d.GetType().Name, layout, StringComparison.OrdinalIgnoreCase));
+            InputDevice device = devices.Find(d => path.StartsWith("<" + d.GetType().Name + ">/", StringComparison.OrdinalIgnoreCase));
             if (device == null) throw new ArgumentException("No device for " + path);
             return controls[path] = new Control { device = device };
         }
 
         // A control's value this frame: a pressed button reads 1 in x.
         internal static Vector2 Read(string path) => controls.TryGetValue(path, out Control c) ? c.value : default;
+        internal static bool Fresh(string path) => controls.TryGetValue(path, out Control c) && c.fresh;
 
         internal static void OnFrameStart()
         {
             foreach (Control c in controls.Values)
             {
-                bool input = c.holdFrames > 0 || c.moved != null;
-                c.value = c.moved ?? (c.holdFrames > 0 ? new Vector2(1f, 0f) : default);
-                c.holdFrames--;
-                c.moved = null;
-                if (input) c.device.lastUpdateTime = Time.realtimeSinceStartup;
+                // A pending input is an event: it updates the device and may perform an action again.
+                c.fresh = c.pending != null;
+                c.value = c.pending ?? (c.holdFrames-- > 0 ? new Vector2(1f, 0f) : default);
+                c.pending = null;
+                if (c.fresh) c.device.lastUpdateTime = Time.realtimeSinceStartup;
             }
             foreach (InputAction a in enabledActions) a.Update();
         }
