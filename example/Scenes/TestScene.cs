@@ -35,5 +35,6 @@ public static partial class Scenes
             Field(info, stat + "Image", Make(char.ToUpper(stat[0]) + stat.Substring(1) + " Radial", hud.transform, typeof(RectTransform), typeof(Image)).GetComponent<Image>());
         Field(info, "hazardText", Label("Hazard Text", hud.transform));
         info.getText = Label("Get Text", hud.transform);
+        Label("Input Icons", hud.transform);
     }
 }
