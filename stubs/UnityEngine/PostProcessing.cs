@@ -41,6 +41,10 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile profile;
+
+        /// <summary>Stand-in only, for the example's inspect: each effect, on or off, SSR with its preset.</summary>
+        public string[] effects => profile == null ? new string[0] : profile.settings.Select(s => s.GetType().Name + (s.active ? " on" : " off")
+            + (s is ScreenSpaceReflections r ? " " + r.preset.value + (r.preset.overrideState ? " (override)" : "") : "")).ToArray();
     }
 }
 
