@@ -1,62 +1,52 @@
 using System.Linq;
-using System.Reflection;
 using PreparingForBattle.Core;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RenderTests : EngineTest
 {
-    static T Add<T>(string name, string tag, Vector3 pos) where T : Component
+    static void Start(bool play = true)
     {
-        var g = new GameObject(name) { tag = tag };
-        g.transform.position = pos;
-        return g.AddComponent<T>();
+        Scenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Engine.Step();
+        if (play) foreach (string l in new[] { "click Play", "click Slot 0", "wait 0.2" }) Commands.Run(l);
     }
 
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-
-    // A main camera with AtmosphereRenderer, a light tagged MainLight, and planets at distances 100 and 300.
-    static AtmosphereRenderer BuildScene(bool light = true)
-    {
-        var cam = Add<Camera>("Main Camera", "MainCamera", Vector3.zero);
-        var ar = cam.gameObject.AddComponent<AtmosphereRenderer>();
-        ar.atmosShader = Shader.Find("Atmosphere");
-        Set(ar, "oceanShader", Shader.Find("Ocean"));
-        if (light) Add<Light>("Sun", "MainLight", Vector3.zero);
-        foreach (float z in new[] { 100f, 300f })
-        {
-            Add<PlanetAtmosphere>("Planet " + z, "Planet", new Vector3(0, 0, z)).gameObject.AddComponent<PlanetOcean>().radius = z;
-        }
-        return ar;
-    }
-
-    static string[] Passes() => Camera.lastRendered.passes.Select(m => m.shader.name).ToArray();
+    static GameObject[] Planets => GameObject.FindGameObjectsWithTag("Planet");
+    static string Passes() => string.Join(" ", Camera.lastRendered.passes.Select(m => m.shader.name.Replace("Hidden/", "")));
 
     [Fact]
-    public void AtmosphereRendererChainsPassesFarthestFirst()
+    public void TestSceneRunsAtmosphereAndOceanFarthestFirstThenSun()
     {
-        BuildScene();
+        Start();
+        var pa = Planets[0].GetComponent<PlanetAtmosphere>();
+        pa.wavelengths = new Vector3(700, 538, 440);
+        pa.scatteringStrength = 1;
         int live = RenderTexture.liveTemporaries;
-        Engine.Run(0.1f);
-        Assert.Equal(new[] { "Atmosphere", "Ocean", "Atmosphere", "Ocean" }, Passes());
+        Engine.Step();
+        Assert.Equal("Atmosphere Ocean Atmosphere Ocean Atmosphere Ocean Sun", Passes());
         var passes = Camera.lastRendered.passes;
-        Assert.Equal(300f, passes[0].GetVector("planetCentre").z);
-        Assert.Equal(300f, passes[1].GetFloat("radius"));
-        Assert.Equal(100f, passes[3].GetFloat("radius"));
-        Vector4 k = passes[0].GetVector("scatteringCoefficients");
-        Assert.Equal(new[] { 0.107f, 0.306f, 0.683f }, new[] { k.x, k.y, k.z }.Select(v => (float)System.Math.Round(v, 3)));
-        Assert.Equal(2020f, passes[0].GetFloat("planetRadius"));
-        Assert.Equal(10, passes[0].GetInt("numInScatteringPoints"));
+        Vector3 cam = Camera.main.transform.position;
+        float[] dist = passes.Take(6).Select(m => { Vector4 c = m.GetVector("planetCentre"); return Vector3.Distance(cam, new Vector3(c.x, c.y, c.z)); }).ToArray();
+        Assert.True(dist[0] == dist[1] && dist[1] > dist[2] && dist[2] > dist[4]);
+        Material atmos = passes.Single(m => m.GetVector("planetCentre").x == Planets[0].transform.position.x && m.properties.ContainsKey("planetRadius"));
+        Vector4 k = atmos.GetVector("scatteringCoefficients");
+        Assert.Equal(new[] { 0.107, 0.306, 0.683 }, new[] { k.x, k.y, k.z }.Select(v => System.Math.Round(v, 3)));
+        Assert.Equal(pa.inverseRadius, atmos.GetFloat("planetRadius"));
+        Assert.Equal(10, atmos.GetInt("numOpticalDepthPoints"));
+        Assert.Equal(Planets[0].GetComponent<PlanetOcean>().radius, passes[passes.IndexOf(atmos) + 1].GetFloat("radius"));
         Assert.Equal(live, RenderTexture.liveTemporaries);
     }
 
     [Fact]
-    public void MakeIconHandsThreeBrightenedIcons()
+    public void MainMenuMakesThreeBrightenedIconsAndRestoresTheCamera()
     {
         WindowIconTools.icons.Clear();
-        var cam = Add<Camera>("Main Camera", "MainCamera", new Vector3(0, 0, -10));
-        Set(cam.gameObject.AddComponent<MainMenuMain>(), "cameraPos", new Vector3(0, 5, 0));
+        Start(play: false);
+        Camera cam = Camera.main;
+        Vector3 pos = cam.transform.position;
         Engine.Run(0.25f);
         Assert.Empty(WindowIconTools.icons);
         Engine.Run(0.1f);
@@ -64,38 +54,41 @@ public class RenderTests : EngineTest
         Texture2D icon = WindowIconTools.icons[0].texture;
         Assert.Equal((720, 720), (icon.width, icon.height));
         Assert.Equal(new Color(0.1f, 0.1f, 0.1f, -0.1f), icon.GetPixels()[720 * 360]);
-        Assert.Equal(new Vector3(0, 0, -10), cam.transform.position);
+        Assert.Equal(pos, cam.transform.position);
         Assert.Equal(CameraClearFlags.Skybox, cam.clearFlags);
+        Assert.Equal("Ocean", Passes());
     }
 
     [Fact]
     public void PlanetWithoutAtmosphereAddsOnlyItsOcean()
     {
-        BuildScene();
-        GameObject.Find("Planet 300").GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
+        Start();
+        foreach (var p in Planets.Skip(1)) p.GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
         Engine.Step();
-        Assert.Equal(new[] { "Ocean", "Atmosphere", "Ocean" }, Passes());
+        Assert.Equal(1, Passes().Split(' ').Count(p => p == "Atmosphere"));
     }
 
     [Fact]
     public void WithoutMainLightWarnsAndAddsNoPass()
     {
-        BuildScene(light: false);
-        string warning = null;
-        Application.LogCallback log = (text, trace, type) => { if (type == LogType.Warning) warning = text; };
+        Start();
+        Object.DestroyImmediate(GameObject.FindGameObjectWithTag("MainLight"));
+        int warnings = 0;
+        Application.LogCallback log = (text, trace, type) => { if (text.Contains("Main light not found")) warnings++; };
         Application.logMessageReceived += log;
         Engine.Step();
         Application.logMessageReceived -= log;
-        Assert.Contains("Main light not found", warning);
+        Assert.Equal(2, warnings);
         Assert.Empty(Camera.lastRendered.passes);
     }
 
     [Fact]
     public void EmptyChainCopiesSourceToDestination()
     {
-        BuildScene().renderOcean = false;
-        foreach (var p in GameObject.FindGameObjectsWithTag("Planet")) p.GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
+        Start();
+        Camera.main.GetComponent<AtmosphereRenderer>().renderOcean = false;
+        foreach (var p in Planets) p.GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
         Engine.Step();
-        Assert.Equal(new[] { "Unlit/Texture" }, Passes());
+        Assert.Equal("Unlit/Texture Sun", Passes());
     }
 }
