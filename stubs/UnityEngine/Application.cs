@@ -38,7 +38,7 @@ namespace UnityEngine
 
         internal static void Log(string message, string stackTrace, LogType type)
         {
-            Console.WriteLine(message);
+            Console.WriteLine(type == LogType.Warning ? "Warning: " + message : type == LogType.Error ? "Error: " + message : message);
             logMessageReceived?.Invoke(message, stackTrace, type);
         }
     }
@@ -46,8 +46,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void LogWarning(object message) => Application.Log("Warning: " + message, "", LogType.Warning);
-        public static void LogError(object message) => Application.Log("Error: " + message, "", LogType.Error);
+        public static void LogWarning(object message) => Application.Log(message?.ToString(), "", LogType.Warning);
+        public static void LogError(object message) => Application.Log(message?.ToString(), "", LogType.Error);
         public static void LogException(Exception e)
         {
             string at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim() ?? "";
