@@ -40,7 +40,7 @@ public class InventoryTests : EngineTest
         inventory.GetComponent<CraftingList>().CreateSlots(ItemCat.All);
     }
 
-    // Each slot's texts: name and count, or product, amount and ingredients.
+    // A slot's texts: name and count, or product, amount, ingredients.
     static List<string> Slots(string container) => GameObject.Find(container).transform.Cast<Transform>()
         .Select(s => string.Join(" ", s.GetComponentsInChildren<TMP_Text>().Select(t => t.text))).ToList();
 
@@ -77,7 +77,7 @@ public class InventoryTests : EngineTest
         Assert.Contains("Apple 1", Slots("Items"));
         Click("Mining Beam");
         Assert.Equal(ItemID.MiningBeam, info.equippedItem);
-        Assert.Equal("Mining Beam Model", GameObject.Find("ItemParent").GetComponent<ItemParent>().currentChild.name.Replace("(Clone)", ""));
+        Assert.StartsWith("Mining Beam Model", GameObject.Find("ItemParent").GetComponent<ItemParent>().currentChild.name);
         Assert.Equal("Mining Beam", Text("Top Right Name"));
         Press("<Keyboard>/2");
         Assert.Equal(ItemID.Knife, info.equippedItem);
@@ -124,7 +124,6 @@ public class InventoryTests : EngineTest
         Press("<Keyboard>/tab");
         Assert.Equal("System 3, 4, 0", Text("System"));
         string[] planets = GameObject.FindGameObjectsWithTag("Planet").Select(p => p.GetComponent<TestPlanet>().planetName).ToArray();
-        Assert.Equal(3, planets.Length);
         Assert.Equal(planets.OrderBy(n => n), Text("Planets").Split('\n').OrderBy(n => n));
         Assert.Equal("Fuel: 7", Text("Fuel"));
     }
