@@ -83,7 +83,11 @@ public static partial class Scenes
         Resource ore = rock.GetComponent<Resource>();
         ore.resourceSupplies.Add(new ResourceSupply { itemID = ItemID.Stone, amountPer = 2, removeAmount = 1, chance = 1 });
         ore.resourceSupplies.Add(new ResourceSupply { itemID = ItemID.RawCopper, amountPer = 1, removeAmount = 2, chance = 0.5f });
-        Make("Hostile Mob", surface, new Vector3(30, 96, 0), typeof(Rigidbody), typeof(SphereCollider), typeof(HostileMob));
+        // Its sphere is small enough that, touching the player's, it is within attack range (1.45).
+        Make("Hostile Mob", surface, new Vector3(30, 96, 0), typeof(Rigidbody), typeof(SphereCollider), typeof(HostileMob)).GetComponent<SphereCollider>().radius = 0.4f;
         Make("Crate", surface, new Vector3(0, 0, 110), typeof(Rigidbody), typeof(SphereCollider), typeof(PlanetObject));
+        GameObject beacon = Make("Beacon", surface, new Vector3(-3, 101, 0), typeof(Rotating));
+        Field(beacon.GetComponent<Rotating>(), "rotateDir", Vector3.up);
+        Field(beacon.GetComponent<Rotating>(), "speed", 90f);
     }
 }
