@@ -41,27 +41,19 @@ public class MeshGenerator : MonoBehaviour
         builtSeed = seedOffset;
         chunk.transform.position = seedOffset;
 
-        // Rings of vertices from pole to pole; triangles wound so that their normals face out.
-        Vector3[] vertices = new Vector3[(rings + 1) * (segments + 1)];
-        for (int r = 0; r <= rings; r++)
+        // Rings of vertices from pole to pole, closed around; triangles wound so that their normals
+        // face out.
+        Vector3[] vertices = new Vector3[(rings + 1) * segments];
+        for (int i = 0; i < vertices.Length; i++)
         {
-            for (int s = 0; s <= segments; s++)
-            {
-                Quaternion turn = Quaternion.Euler(0f, s * 360f / segments, r * 180f / rings);
-                vertices[r * (segments + 1) + s] = turn * Vector3.up * builtRadius;
-            }
+            vertices[i] = Quaternion.Euler(0f, i % segments * 360f / segments, i / segments * 180f / rings) * Vector3.up * builtRadius;
         }
         int[] triangles = new int[rings * segments * 6];
-        int t = 0;
-        for (int r = 0; r < rings; r++)
+        for (int i = 0; i < rings * segments; i++)
         {
-            for (int s = 0; s < segments; s++, t += 6)
-            {
-                int a = r * (segments + 1) + s, b = a + segments + 1;
-                // At the poles one triangle of each quad has no area.
-                triangles[t] = a; triangles[t + 1] = b; triangles[t + 2] = a + 1;
-                triangles[t + 3] = a + 1; triangles[t + 4] = b; triangles[t + 5] = b + 1;
-            }
+            int a = i, a1 = i - i % segments + (i + 1) % segments, b = a + segments, b1 = a1 + segments;
+            // At the poles one triangle of each quad has no area.
+            new[] { a, b, a1, a1, b, b1 }.CopyTo(triangles, i * 6);
         }
         Mesh mesh = new Mesh { name = "Sphere r" + builtRadius, vertices = vertices, triangles = triangles };
         chunk.GetComponent<MeshFilter>().sharedMesh = mesh;

@@ -9,6 +9,8 @@ public class Mob : MonoBehaviour
     [SerializeField] protected float walkSpeed = 1.5f;
     [SerializeField] protected float runSpeed = 4f;
     [SerializeField] protected float turnSpeed = 180f;
+    // It stops this close to its target instead of pushing into it.
+    [SerializeField] protected float stopDistance = 1.42f;
 
     protected GameObject player;
     protected System.Action<Vector3, Vector3> behave;
@@ -58,7 +60,7 @@ public class Mob : MonoBehaviour
         {
             transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(toTarget, gravityUp), turnSpeed * Time.deltaTime);
         }
-        Walk(runSpeed);
+        Walk(Vector3.Distance(target.transform.position, transform.position) > stopDistance ? runSpeed : 0f);
     }
 
     // Along the forward at the given speed; the fall toward the planet is kept.

@@ -147,6 +147,8 @@ public class Movement : MonoBehaviour
             grounded = false;
         }
 
+        Footstep();
+
         // controls
 
         // jumping

@@ -77,7 +77,7 @@ public class MainMenuTests : EngineTest
         Engine.Run(0.1f);
         Assert.Equal(new[] { "TestScene" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        Assert.True(player.transform.position == new Vector3(10, 20, 30));
+        Assert.True(Vector3.Distance(player.transform.position, new Vector3(10, 20, 30)) < 0.2f); // it has begun to fall under ship-up gravity
         Assert.True(player.GetComponent<Movement>().insideShip);
         Assert.Equal(3, player.GetComponent<PlayerInfo>().inventory[ItemID.Copper]);
         Assert.Single(player.GetComponent<PlayerInfo>().inventory);

@@ -94,8 +94,9 @@ namespace UnityEngine
             }
         }
 
+        // With a little slack, so that a point on an edge shared by two triangles is in one of them.
         static bool Inside(Vector3 q, Vector3 a, Vector3 b, Vector3 c, Vector3 n) =>
-            Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0 && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0 && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0;
+            Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= -1e-3f && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= -1e-3f && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= -1e-3f;
 
         static Vector3 OnSegment(Vector3 p, Vector3 a, Vector3 b) => a + (b - a) * Mathf.Clamp01(Vector3.Dot(p - a, b - a) / (b - a).sqrMagnitude);
 
