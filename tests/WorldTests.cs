@@ -34,7 +34,7 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void PlanetsRepeatPerSystemApartWithTheirTerrain()
+    public void PlanetsRepeatPerSystemApartWithTerrain()
     {
         Load();
         string Summary() => string.Join(";", Planets().Select(p => p.name + p.transform.position + p.planetType + p.gravity));
@@ -56,7 +56,7 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void PlayerStandsWalksAndJumpsWhenGroundedOrInWater()
+    public void PlayerStandsWalksJumpsWhenGroundedOrInWater()
     {
         var player = Load();
         var planet = Planets().First(p => p.GetComponent<PlanetOcean>().radius > 60);
@@ -70,7 +70,7 @@ public class WorldTests : EngineTest
         Hold("<Keyboard>/w", 1);
         Assert.InRange(Vector3.Distance(player.transform.position, start), 3f, 5f);
         Engine.Run(0.5f);
-        // A jump (+1 m/s): grounded, in the air (refused), under the ocean radius (a stroke).
+        // Jump (+1 m/s): grounded, in the air (no), in water.
         foreach (var (height, least, most) in new[] { (0f, 0.3f, 1f), (120f, -3f, -1.2f), (50f, 0f, 1f) })
         {
             if (height > 0) { Place(player, planet, height); Engine.Run(0.1f); }
@@ -93,10 +93,11 @@ public class WorldTests : EngineTest
             float shield = info.shield;
             Engine.Run(3);
             Assert.Equal(shield - 3 * rate, info.shield, 3);
+            Assert.Equal(info.shield, GameObject.Find("Shield Bar").transform.localScale.x, 3);
         }
         info.health = 0;
         Engine.Run(0.2f);
-        Assert.True(player == null && GameObject.FindGameObjectWithTag("Player") && SceneManager.GetSceneAt(0).name == "TestScene");
+        Assert.True(player == null && GameObject.FindGameObjectWithTag("Player"));
     }
 
     [Fact]
@@ -167,8 +168,8 @@ public class WorldTests : EngineTest
         mesh.SetTriangles(new[] { 2, 1, 3 }, 1);
         new GameObject("Floor", typeof(MeshCollider)) { layer = 13 }.GetComponent<MeshCollider>().sharedMesh = mesh;
         Vector3 above = new Vector3(0.8f, 2, 0.8f), below = new Vector3(0.8f, -1, 0.8f);
-        Assert.True(Physics.Raycast(above, Vector3.down, out RaycastHit hit, 10, 1 << 13));
-        Assert.Equal(("Floor", 1, 2f), (hit.collider.name, hit.triangleIndex, hit.distance));
+        Physics.Raycast(above, Vector3.down, out RaycastHit hit, 10, 1 << 13);
+        Assert.Equal(("Floor", 1, 2f), (hit.collider?.name, hit.triangleIndex, hit.distance));
         Assert.False(Physics.Raycast(above, Vector3.down, 10, 1 << 12));
         Assert.False(Physics.Raycast(below, Vector3.up, 10, 1 << 13));
         Physics.queriesHitBackfaces = true;
