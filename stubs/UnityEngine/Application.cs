@@ -10,13 +10,12 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {
         public static string companyName = "DefaultCompany";
         public static string productName = "Game";
-        public static bool isPlaying => true;
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -80,15 +79,14 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
         public static CursorLockMode lockState;
-        public static bool visible = true;
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, Windowed }
 
     public static class Screen
     {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine.Events;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -17,13 +16,10 @@ namespace UnityEngine
         internal static double now, fixedNow;
         internal static bool inFixedStep;
         public static float time => (float)(inFixedStep ? fixedNow : now);
-        public static float fixedTime => (float)fixedNow;
-        public static float unscaledTime => (float)now;
         public static float realtimeSinceStartup => (float)now;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : Engine.FrameTime;
         public static float unscaledDeltaTime => Engine.FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
 

@@ -30,9 +30,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
     }
 
     public class MeshRenderer : Renderer { }

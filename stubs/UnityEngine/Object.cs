@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value; }
 
-        public int GetInstanceID() => instanceId;
-
         public static implicit operator bool(Object o) => !IsNull(o);
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -65,8 +63,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] componentTypes)
         {
             this.name = name;
@@ -79,13 +75,9 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public Scene scene => transform.root.gameObject.sceneRef;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic;
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -114,12 +106,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -141,8 +127,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.ActiveObjects().FirstOrDefault(g => g.tag == tag);
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.ActiveObjects().Where(g => g.tag == tag).ToArray();
     }
 
@@ -151,12 +135,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -187,8 +167,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -203,7 +181,6 @@ namespace UnityEngine
         public Transform parent { get => parentRef; set => SetParent(value); }
         public Transform root => parentRef == null ? this : parentRef.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 
@@ -249,8 +226,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -303,8 +278,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -319,8 +292,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public readonly Type[] types;
-        public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
         public RequireComponent(Type type, Type type2, Type type3) { types = new[] { type, type2, type3 }; }
     }
 }

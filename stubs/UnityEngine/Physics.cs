@@ -148,7 +148,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public int triangleIndex;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics

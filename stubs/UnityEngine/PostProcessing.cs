@@ -1,5 +1,4 @@
 // Stand-in for Unity's post-processing package (written for this project, not Unity's code).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +15,7 @@ namespace UnityEngine.Rendering.PostProcessing
         public bool overrideState;
     }
 
-    public enum ScreenSpaceReflectionPreset { Lower, Low, Medium, High, Higher, Ultra, Overkill, Custom }
+    public enum ScreenSpaceReflectionPreset { Lower, Low, Medium, High, Overkill }
     public sealed class ScreenSpaceReflectionPresetParameter : ParameterOverride<ScreenSpaceReflectionPreset> { }
 
     public sealed class ScreenSpaceReflections : PostProcessEffectSettings

@@ -7,12 +7,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    [System.Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5, RGB24 = 3, BGRA32 = 14 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
-    public enum LightType { Spot, Directional, Point }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+    [System.Flags] public enum DepthTextureMode { None = 0, Depth = 1 }
+    public enum FilterMode { Point, Bilinear }
+    public enum TextureFormat { RGBA32 = 4, BGRA32 = 14 }
+    public enum RenderTextureFormat { Default = 7 }
 
     public class Shader : Object
     {
@@ -26,7 +25,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: the properties set, by name.</summary>
         public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) : this(source.shader) { foreach (var p in source.properties) properties[p.Key] = p.Value; }
         public void SetFloat(string name, float value) => properties[name] = value;
         public void SetInt(string name, int value) => properties[name] = value;
         public void SetColor(string name, Color value) => properties[name] = value;
@@ -35,7 +33,6 @@ namespace UnityEngine
         T Get<T>(string name) => properties.TryGetValue(name, out object v) ? (T)v : default;
         public float GetFloat(string name) => System.Convert.ToSingle(Get<object>(name));
         public int GetInt(string name) => System.Convert.ToInt32(Get<object>(name));
-        public Color GetColor(string name) => Get<Color>(name);
         public Vector4 GetVector(string name) => Get<Vector4>(name);
     }
 
@@ -165,12 +162,7 @@ namespace UnityEngine
         }
     }
 
-    public class Light : Behaviour
-    {
-        public LightType type = LightType.Directional;
-        public float intensity = 1f;
-        public Color color = Color.white;
-    }
+    public class Light : Behaviour { }
 
     public static class Gizmos
     {

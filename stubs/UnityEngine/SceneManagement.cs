@@ -10,14 +10,10 @@ namespace UnityEngine
     {
         internal int startFrame;
         internal Action work;
-        public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
         public event Action<AsyncOperation> completed;
         internal void Complete()
         {
             work?.Invoke();
-            isDone = true;
             completed?.Invoke(this);
         }
     }
@@ -31,16 +27,13 @@ namespace UnityEngine.SceneManagement
     {
         internal string name;
         internal int handle;
-        internal bool loaded;
     }
 
     public struct Scene
     {
         internal SceneData data;
         public string name => data?.name;
-        public bool isLoaded => data != null && data.loaded;
         public int handle => data?.handle ?? 0;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
             SceneData d = data;
@@ -67,13 +60,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount => loaded.Count;
         public static Scene GetSceneAt(int index) => new Scene { data = loaded[index] };
         public static Scene GetSceneByName(string name) => new Scene { data = loaded.FirstOrDefault(s => s.name == name) };
-        public static Scene GetActiveScene() => new Scene { data = active };
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            active = scene.data;
-            return true;
-        }
 
         internal static Scene SceneForNewObject() => new Scene { data = building ?? active };
 
@@ -95,7 +81,6 @@ namespace UnityEngine.SceneManagement
             SceneData scene = loaded.FirstOrDefault(s => s.name == sceneName);
             if (scene == null) throw new ArgumentException("Scene to unload is invalid");
             loaded.Remove(scene);
-            scene.loaded = false;
             foreach (GameObject g in new Scene { data = scene }.GetRootGameObjects()) Engine.DestroyNow(g);
             if (active == scene) active = loaded.FirstOrDefault();
             return Queue(null);
@@ -126,7 +111,6 @@ namespace UnityEngine.SceneManagement
             building = scene;
             try { builders[sceneName](); }
             finally { building = null; }
-            scene.loaded = true;
             loaded.Add(scene);
             if (active == null) active = scene;
             Engine.AwakenAll(Engine.objects.Skip(first).ToList());
