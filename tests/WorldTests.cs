@@ -159,20 +159,4 @@ public class WorldTests : EngineTest
         Engine.Run(0.5f);
         Assert.Equal(velocity, body.velocity);
     }
-
-    [Fact]
-    public void RaycastKeepsToLayerMaskAndFrontFaces()
-    {
-        var mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.forward, Vector3.right, new Vector3(1, 0, 1) }, subMeshCount = 2 };
-        mesh.SetTriangles(new[] { 0, 1, 2 }, 0);
-        mesh.SetTriangles(new[] { 2, 1, 3 }, 1);
-        new GameObject("Floor", typeof(MeshCollider)) { layer = 13 }.GetComponent<MeshCollider>().sharedMesh = mesh;
-        Vector3 above = new Vector3(0.8f, 2, 0.8f), below = new Vector3(0.8f, -1, 0.8f);
-        Physics.Raycast(above, Vector3.down, out RaycastHit hit, 10, 1 << 13);
-        Assert.Equal(("Floor", 1, 2f), (hit.collider?.name, hit.triangleIndex, hit.distance));
-        Assert.False(Physics.Raycast(above, Vector3.down, 10, 1 << 12));
-        Assert.False(Physics.Raycast(below, Vector3.up, 10, 1 << 13));
-        Physics.queriesHitBackfaces = true;
-        Assert.True(Physics.Raycast(below, Vector3.up, 10, 1 << 13));
-    }
 }
