@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InputTests : EngineTest
@@ -13,18 +12,10 @@ public class InputTests : EngineTest
         return controls;
     }
 
-    static void Press(string path)
-    {
-        InputSystem.Hold(path, 1);
-        Engine.Step();
-    }
-
     [Fact]
     public void GamepadChangesDecidedInputAndIconsButMouseAfterKeyboardDoesNot()
     {
-        Scenes.Register();
-        SceneManager.LoadScene("TestScene");
-        Engine.Step();
+        LoadScene("TestScene");
         TMP_Text debug = GameObject.Find("Debug Text").GetComponent<TMP_Text>();
 
         Press("<Gamepad>/buttonSouth");

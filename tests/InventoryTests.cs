@@ -3,32 +3,17 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class InventoryTests : EngineTest
 {
     static PlayerInfo Play(params (ItemID, int)[] inventory)
     {
-        Scenes.Register();
-        SceneManager.LoadScene("TestScene");
+        LoadScene("TestScene");
         Engine.Run(0.1f);
         PlayerInfo info = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerInfo>();
         info.inventory = inventory.ToDictionary(p => p.Item1, p => p.Item2);
         return info;
-    }
-
-    static void Press(string control)
-    {
-        InputSystem.Hold(control, 1);
-        Engine.Step();
-    }
-
-    static void Click(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        Engine.Step();
     }
 
     // As InventoryMain opens it, without the key.

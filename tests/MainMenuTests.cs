@@ -3,25 +3,13 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class MainMenuTests : EngineTest
 {
     static string SavePath(int i) => Path.Combine(Application.persistentDataPath, "save" + i + ".dat");
 
-    static void StartGame()
-    {
-        Scenes.Register();
-        SceneManager.LoadScene("MainMenu");
-        Engine.Step();
-    }
-
-    static void Click(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        Engine.Step();
-    }
+    static void StartGame() => LoadScene("MainMenu");
 
     static string SlotText(int i) => GameObject.Find("Slot " + i).GetComponentInChildren<TMP_Text>().text;
 

@@ -19,18 +19,16 @@ public class MenuTests : EngineTest
 
     static void Do(params string[] lines) { foreach (string l in lines) Commands.Run(l); }
 
-    static void Press(string key, int times = 1)
+    static void PressKey(string key, int times = 1)
     {
-        for (int i = 0; i < times; i++) { Do("press <Keyboard>/" + key); Engine.Step(); }
+        for (int i = 0; i < times; i++) { Press("<Keyboard>/" + key); Engine.Step(); }
     }
 
     static void Play(int slot)
     {
-        Scenes.Register();
-        SceneManager.LoadScene("MainMenu");
-        Engine.Step();
+        LoadScene("MainMenu");
         Do("click Play", "click Slot " + slot, "wait 0.2");
-        Press("escape");
+        PressKey("escape");
     }
 
     [Fact]
@@ -41,14 +39,14 @@ public class MenuTests : EngineTest
         Assert.True(Menu.isOpen && !Locked);
         var tabs = GameObject.Find("Tabs").GetComponentsInChildren<TMP_Text>().OrderBy(t => -t.transform.parent.localPosition.y);
         Assert.Equal("Return Settings Save Game Quit", string.Join(" ", tabs.Select(t => t.text)));
-        Press("f");
+        PressKey("f");
         Do("hover Settings");
         Assert.True(Tab(1).selected && Tab(1).GetComponent<Animator>().GetBool("Selected") && Menu.selectedTabNum == 1);
-        Press("escape");
+        PressKey("escape");
         Assert.True(!Menu.isOpen && GameObject.Find("Tabs") == null && Locked && !light.enabled);
-        Press("f");
+        PressKey("f");
         Assert.True(light.enabled);
-        Press("escape");
+        PressKey("escape");
         Do("click Return");
         Assert.True(!Menu.isOpen && Locked);
     }
@@ -57,21 +55,21 @@ public class MenuTests : EngineTest
     public void KeysMoveThroughTabsOptionsAndSectionsToTheEnds()
     {
         Play(0);
-        Press("upArrow");
+        PressKey("upArrow");
         Assert.Equal(0, Menu.selectedTabNum);
-        Press("downArrow", 5);
+        PressKey("downArrow", 5);
         Assert.True(Tab(3).selected && !Tab(2).selected && Menu.selectedTabNum == 3);
-        Press("upArrow", 2);
-        Press("enter");
-        Press("upArrow");
+        PressKey("upArrow", 2);
+        PressKey("enter");
+        PressKey("upArrow");
         Assert.Equal("Debug density", Selected);
-        Press("downArrow");
+        PressKey("downArrow");
         Assert.Equal("Test button", Selected);
-        Press("q");
-        Press("e", 5);
-        Press("downArrow", 2);
+        PressKey("q");
+        PressKey("e", 5);
+        PressKey("downArrow", 2);
         Assert.Equal((3, "Mouse Sensitivity"), (Menu.selectedSectionNum, Selected));
-        Press("backspace");
+        PressKey("backspace");
         Assert.True(Menu.selectedButtonNum == -1 && Tab(1).selected);
     }
 
@@ -122,7 +120,7 @@ public class MenuTests : EngineTest
         Do("click Play");
         Do("click Slot 2", "wait 0.1");
         Assert.Equal(SaveFormatter.Load(2).shipZ, Get<Transform>("Ship").position.z);
-        Press("escape");
+        PressKey("escape");
         Assert.True(Menu.isOpen);
     }
 }

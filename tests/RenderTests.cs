@@ -1,16 +1,13 @@
 using System.Linq;
 using PreparingForBattle.Core;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RenderTests : EngineTest
 {
     static void Start(bool play = true)
     {
-        Scenes.Register();
-        SceneManager.LoadScene("MainMenu");
-        Engine.Step();
+        LoadScene("MainMenu");
         if (play) foreach (string l in new[] { "click Play", "click Slot 0", "wait 0.2" }) Commands.Run(l);
     }
 

@@ -1,18 +1,15 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class WorldTests : EngineTest
 {
     static GameObject Load(int x = 5)
     {
-        Scenes.Register();
         PlayerPrefs.SetInt("SystemX", x);
         PlayerPrefs.SetInt("SystemY", 7);
-        SceneManager.LoadScene("TestScene");
-        Engine.Step();
+        LoadScene("TestScene");
         return GameObject.FindGameObjectWithTag("Player");
     }
 
