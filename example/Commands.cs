@@ -14,8 +14,6 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    static GameObject hovered;
-
     /// <summary>Runs one command line; false for quit.</summary>
     public static bool Run(string line)
     {
@@ -44,7 +42,7 @@ public static class Commands
             case "click":
                 Button button = Active<Button>().FirstOrDefault(b => Labelled(b.gameObject, rest));
                 if (button == null) Console.WriteLine("No active button " + rest);
-                else { button.onClick.Invoke(); Engine.Step(); }
+                else { EventSystem.Execute(button.onClick.Invoke); Engine.Step(); }
                 break;
             case "set":
                 Set(rest);
@@ -53,9 +51,8 @@ public static class Commands
                 GameObject target = Active<Component>().Where(c => c is IPointerEnterHandler).Select(c => c.gameObject)
                     .FirstOrDefault(g => Labelled(g, rest));
                 if (target == null) { Console.WriteLine("Nothing to hover named " + rest); break; }
-                if (hovered != null) foreach (var h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData());
-                hovered = target;
-                foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData());
+                if (EventSystem.current == null) { Console.WriteLine("No event system"); break; }
+                EventSystem.current.PointAt(target);
                 Engine.Step();
                 break;
             case "show":
@@ -115,13 +112,14 @@ public static class Commands
         Selectable control = Active<Selectable>().FirstOrDefault(s => !(s is Button) && Labelled(s.gameObject, label));
         switch (control)
         {
-            case Slider slider: slider.value = Number(value); break;
-            case Toggle toggle: toggle.isOn = bool.Parse(value); break;
+            case Slider slider: float number = Number(value); EventSystem.Execute(() => slider.value = number); break;
+            case Toggle toggle: bool on = bool.Parse(value); EventSystem.Execute(() => toggle.isOn = on); break;
             case TMP_Dropdown dropdown:
                 int index = dropdown.options.FindIndex(o => o.text == value);
-                dropdown.value = index >= 0 ? index : int.Parse(value);
+                if (index < 0) index = int.Parse(value);
+                EventSystem.Execute(() => dropdown.value = index);
                 break;
-            case TMP_InputField field: field.text = value; break;
+            case TMP_InputField field: EventSystem.Execute(() => field.text = value); break;
             default: Console.WriteLine("No active control " + label); return;
         }
         Engine.Step();

@@ -74,8 +74,9 @@ public class ItemList : MonoBehaviour
         else if (Items.get[id] is Weapon)
         {
             playerInfo.equippedItem = id;
-            // Only the items in prefabIndex have a model to show (not the Crowbar).
+            // Only the items in prefabIndex have a model to show; one without (the Crowbar) clears it.
             if (ItemParent.prefabIndex.ContainsKey(id)) { ItemParent.DisplayItem(id); }
+            else if (GameObject.Find("ItemParent").GetComponent<ItemParent>().currentChild != null) { ItemParent.DisplayItem(ItemID.None); }
         }
         Refresh();
     }

@@ -188,6 +188,7 @@ public class MainMenuMain : MonoBehaviour
                         ship.transform.position = new Vector3(loadGame.shipX, loadGame.shipY, loadGame.shipZ);
                         ship.transform.eulerAngles = new Vector3(loadGame.shipRotationX, loadGame.shipRotationY, loadGame.shipRotationZ);
                         shipInfo.landed = loadGame.shipLanded;
+                        playerInfo.justSpawned = false;
                         PlayerPrefs.SetInt("SystemX", loadGame.systemX);
                         PlayerPrefs.SetInt("SystemY", loadGame.systemY);
                         PlayerPrefs.SetInt("SystemZ", loadGame.systemZ);

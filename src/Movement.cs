@@ -634,7 +634,7 @@ public class PlayerInfo : MonoBehaviour
         radiation = Mathf.Clamp01(radiation);
         stamina = Mathf.Clamp01(stamina);
 
-        if (justSpawned && GetComponent<Movement>().grounded)
+        if (justSpawned && GetComponent<Movement>().grounded && hostPlanet != null)
         {
             justSpawned = false;
 

@@ -53,19 +53,26 @@ public class MainMenuTests : EngineTest
     [Fact]
     public void ContinueAppliesTheSave()
     {
+        // The saved player stands on top of a planet of the saved system: a continued game is no first landing.
+        PlayerPrefs.SetInt("SystemX", 3);
+        PlayerPrefs.SetInt("SystemY", 4);
+        LoadScene("TestScene");
+        TestPlanet planet = GameObject.FindGameObjectWithTag("Planet").GetComponent<TestPlanet>();
+        Vector3 ground = planet.transform.position + Vector3.up * (planet.targetRadius + 1);
+        Engine.Reset();
         SaveFormatter.Save(1, new FormattedSave
         {
-            valid = true, insideShip = true, playerX = 10, playerY = 20, playerZ = 30, playerRotationY = 45,
+            valid = true, insideShip = true, playerX = ground.x, playerY = ground.y, playerZ = ground.z, playerRotationY = 45,
             shipX = 5, shipY = 6, shipZ = 7, shipLanded = true, systemX = 3, systemY = 4, fuel = 7,
             inventory = "{" + (int)ItemID.Copper + ":3}", sunRotationX = 10,
         });
         StartGame();
         Click("Play");
         Click("Slot 1");
-        Engine.Run(0.1f);
+        Engine.Run(0.5f);
         Assert.Equal(new[] { "TestScene" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        Assert.True(Vector3.Distance(player.transform.position, new Vector3(10, 20, 30)) < 0.2f); // it has begun to fall under ship-up gravity
+        Assert.True(player.GetComponent<Movement>().grounded && Vector3.Distance(player.transform.position, ground) < 0.2f);
         Assert.True(player.GetComponent<Movement>().insideShip);
         Assert.Equal(3, player.GetComponent<PlayerInfo>().inventory[ItemID.Copper]);
         Assert.Single(player.GetComponent<PlayerInfo>().inventory);

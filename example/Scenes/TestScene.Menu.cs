@@ -56,7 +56,9 @@ public static partial class Scenes
     static GameObject Option(string name, System.Type control)
     {
         GameObject option = Make(name, prefabs, typeof(RectTransform));
-        Make("Control", option.transform, typeof(RectTransform), control);
+        GameObject made = Make("Control", option.transform, typeof(RectTransform), control);
+        // A toggle made in the editor starts on.
+        if (control == typeof(Toggle)) made.GetComponent<Toggle>().isOn = true;
         Label("Label", option.transform);
         return option;
     }

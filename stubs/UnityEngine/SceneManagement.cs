@@ -14,7 +14,8 @@ namespace UnityEngine
         internal void Complete()
         {
             work?.Invoke();
-            completed?.Invoke(this);
+            try { completed?.Invoke(this); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

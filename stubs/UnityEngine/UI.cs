@@ -22,13 +22,32 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
-    /// <summary>The enabled event system is current; it holds the selected object.</summary>
+    /// <summary>The enabled event system is current; it holds the selected object and sends the
+    /// pointer's exit and enter from its Update, so after the handlers' Start, as Unity does.</summary>
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; private set; }
-        [System.NonSerialized] GameObject selected;
+        [System.NonSerialized] GameObject selected, hovered, pointed;
         public GameObject currentSelectedGameObject => selected;
         public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
+
+        /// <summary>The host moves the pointer onto target; its events go on this system's next Update.</summary>
+        public void PointAt(GameObject target) => pointed = target;
+
+        void Update()
+        {
+            if (pointed == hovered) return;
+            if (hovered != null) foreach (var h in hovered.GetComponents<IPointerExitHandler>()) Execute(() => h.OnPointerExit(new PointerEventData()));
+            hovered = pointed;
+            foreach (var h in hovered.GetComponents<IPointerEnterHandler>()) Execute(() => h.OnPointerEnter(new PointerEventData()));
+        }
+
+        /// <summary>Calls a game's UI handler; an exception is logged and the game goes on, as Unity does.</summary>
+        public static void Execute(System.Action handler)
+        {
+            try { handler(); }
+            catch (System.Exception e) { Debug.LogException(e); }
+        }
 
         void OnEnable() => current = this;
 
