@@ -100,8 +100,9 @@ public static class Commands
         return Texts(g.transform.parent.gameObject).FirstOrDefault() ?? g.name;
     }
 
+    // An input field's own text is its value, not a label.
     static IEnumerable<string> Texts(GameObject g) =>
-        g.GetComponentsInChildren<TMP_Text>().Select(t => t.text).Concat(g.GetComponentsInChildren<Text>().Select(t => t.text)).Where(t => t != "");
+        g.GetComponentsInChildren<TMP_Text>().Where(t => t.GetComponentInParent<TMP_InputField>() == null).Select(t => t.text).Concat(g.GetComponentsInChildren<Text>().Select(t => t.text)).Where(t => t != "");
 
     static bool Labelled(GameObject g, string label) => g.name == label || Label(g) == label;
 
@@ -138,7 +139,7 @@ public static class Commands
                     Slider s => "slider " + Label(g) + " = " + s.value.ToString("0.###", CultureInfo.InvariantCulture),
                     Toggle t => "toggle " + Label(g) + " = " + t.isOn,
                     TMP_Dropdown d => "dropdown " + Label(g) + " = " + (d.value < d.options.Count ? d.options[d.value].text : d.value.ToString()),
-                    TMP_InputField f => "input " + Label(g) + " = " + f.text,
+                    TMP_InputField f => "input " + Label(g) + " = " + (f.textComponent != null ? f.textComponent.text : f.text),
                     _ => null,
                 };
                 if (shown != null) Console.WriteLine("  " + shown);

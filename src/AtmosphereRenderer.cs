@@ -139,24 +139,27 @@ public class AtmosphereRenderer : MonoBehaviour
             PlanetAtmosphere atmosSettings = planet.GetComponent<PlanetAtmosphere>();
             PlanetOcean oceanSettings = planet.GetComponent<PlanetOcean>();
 
-            // Each pass gets a new material every frame. Per planet, the atmosphere pass is listed
-            // before the ocean pass, so the ocean is blended over its own atmosphere.
-            Material planetMat = new Material(atmosShader);
+            // Each pass gets a new material every frame, destroyed once the chain has run. Per
+            // planet, the atmosphere pass is listed before the ocean pass, so the ocean is blended
+            // over its own atmosphere.
+            Material planetMat;
             if (atmosSettings != null && atmosSettings.drawAtmosphere && renderAtmosphere == true)
             {
+                planetMat = new Material(atmosShader);
                 ProcessAtmosphere(atmosSettings, ref planetMat, planet, mainLight);
                 materials.Add(planetMat);
             }
 
-            planetMat = new Material(oceanShader);
             if (oceanSettings != null && oceanSettings.drawOcean && renderOcean == true)
             {
+                planetMat = new Material(oceanShader);
                 ProcessOcean(oceanSettings, ref planetMat, planet, mainLight);
                 materials.Add(planetMat);
             }
         }
 
         RenderMaterials(source, destination, materials);
+        materials.ForEach(DestroyImmediate);
     }
 
     public static RenderTexture TemporaryRenderTexture(RenderTexture template)
@@ -190,9 +193,10 @@ public class AtmosphereRenderer : MonoBehaviour
                     }
                     else
                     {
-                        // Intermediate targets take the destination's descriptor. They are
-                        // released only after every blit has read them.
-                        result = TemporaryRenderTexture(destination);
+                        // Intermediate targets take the destination's descriptor, or the source's
+                        // when the destination is the screen (null). They are released only after
+                        // every blit has read them.
+                        result = TemporaryRenderTexture(destination != null ? destination : source);
                         temporaryTextures.Add(result);
                     }
 
@@ -202,9 +206,11 @@ public class AtmosphereRenderer : MonoBehaviour
             }
         }
 
-        if (result != destination)
+        if (resolution != destination)
         {
-            Graphics.Blit(resolution, destination, new Material(Shader.Find("Unlit/Texture")));
+            Material copy = new Material(Shader.Find("Unlit/Texture"));
+            Graphics.Blit(resolution, destination, copy);
+            DestroyImmediate(copy);
         }
 
         for (int i = 0; i < temporaryTextures.Count; i++)

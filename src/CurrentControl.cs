@@ -33,13 +33,13 @@ public class CurrentControl : MonoBehaviour
             return null;
         }
 
-        // Starts from the first device even if it is noisy. A noisy device is never picked over
-        // it, so a device that updates constantly cannot take over.
+        // Starts from the first device; a noisy one gives way to the first quiet device. A noisy
+        // device is never picked over a quiet one, so a device that updates constantly cannot take over.
         InputDevice recentDevice = InputSystem.devices[0];
 
         foreach (var device in InputSystem.devices)
         {
-            if (device.lastUpdateTime > recentDevice.lastUpdateTime)
+            if (device.lastUpdateTime > recentDevice.lastUpdateTime || recentDevice.noisy)
             {
                 if (!device.noisy)
                 {

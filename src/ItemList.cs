@@ -75,8 +75,7 @@ public class ItemList : MonoBehaviour
         {
             playerInfo.equippedItem = id;
             // Only the items in prefabIndex have a model to show; one without (the Crowbar) clears it.
-            if (ItemParent.prefabIndex.ContainsKey(id)) { ItemParent.DisplayItem(id); }
-            else if (GameObject.Find("ItemParent").GetComponent<ItemParent>().currentChild != null) { ItemParent.DisplayItem(ItemID.None); }
+            ItemParent.DisplayItem(ItemParent.prefabIndex.ContainsKey(id) ? id : ItemID.None);
         }
         Refresh();
     }

@@ -20,9 +20,9 @@ public class ItemParent : MonoBehaviour
     {
         ItemParent iP = GameObject.Find("ItemParent").GetComponent<ItemParent>();
 
-        if (id == ItemID.None && iP.currentChild != null)
+        if (id == ItemID.None)
         {
-            Destroy(iP.currentChild);
+            if (iP.currentChild != null) Destroy(iP.currentChild);
             return;
         }
         if (iP.currentChild != null)
@@ -30,7 +30,7 @@ public class ItemParent : MonoBehaviour
             Destroy(iP.currentChild);
         }
 
-        // IDs missing from prefabIndex throw here, including None when nothing is held.
+        // IDs missing from prefabIndex throw here.
         iP.currentChild = Instantiate(iP.prefabs[prefabIndex[id]], iP.transform);
     }
 }

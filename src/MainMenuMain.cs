@@ -104,9 +104,9 @@ public class MainMenuMain : MonoBehaviour
             string file = Application.persistentDataPath + "/save" + i + ".dat";
             if (File.Exists(file))
             {
-                // Load returns null only when the file is missing, which was ruled out just above.
-                // A file holding the JSON "null" or nothing can still make valid unreadable.
-                if (!SaveFormatter.Load(i).valid)
+                // Load returns null when the file is missing, ruled out just above, or holds the
+                // JSON "null": that is shown as invalid too.
+                if (SaveFormatter.Load(i)?.valid != true)
                 {
                     ret.Add(new SaveDisplay("Invalid", file, ""));
                 }
@@ -167,10 +167,11 @@ public class MainMenuMain : MonoBehaviour
                 {
                     AsyncOperation unloadLoadingScene = SceneManager.UnloadSceneAsync("LoadingScreen");
                     // The unload of LoadingScreen started above is not awaited, so the save is
-                    // applied while it is still in progress.
-                    if (SaveFormatter.SaveExists(saveNum))
+                    // applied while it is still in progress. A save that is not valid starts a new
+                    // game, as an empty slot does.
+                    FormattedSave loadGame = SaveFormatter.SaveExists(saveNum) ? SaveFormatter.Load(saveNum) : null;
+                    if (loadGame != null && loadGame.valid)
                     {
-                        FormattedSave loadGame = SaveFormatter.Load(saveNum);
                         GameObject player = GameObject.FindGameObjectWithTag("Player");
                         GameObject ship = GameObject.FindGameObjectWithTag("Ship");
                         // If TestScene lacks a Player or Ship object, nothing is applied. The
@@ -189,6 +190,12 @@ public class MainMenuMain : MonoBehaviour
                         ship.transform.eulerAngles = new Vector3(loadGame.shipRotationX, loadGame.shipRotationY, loadGame.shipRotationZ);
                         shipInfo.landed = loadGame.shipLanded;
                         playerInfo.justSpawned = false;
+                        playerInfo.health = loadGame.health;
+                        playerInfo.shield = loadGame.shield;
+                        playerInfo.hunger = loadGame.hunger;
+                        playerInfo.thirst = loadGame.thirst;
+                        playerInfo.radiation = loadGame.radiation;
+                        playerInfo.stamina = loadGame.stamina;
                         PlayerPrefs.SetInt("SystemX", loadGame.systemX);
                         PlayerPrefs.SetInt("SystemY", loadGame.systemY);
                         PlayerPrefs.SetInt("SystemZ", loadGame.systemZ);

@@ -131,10 +131,10 @@ public class MenuManager : MonoBehaviour
 				choiceOpt.connectedDropdown.AddOptions(data);
 			}
 
-			// Set the name of newely instances prefab to the given name
+			// Set the name of newely instances prefab to the given name; an input field's own texts keep its value
 			foreach (TMP_Text eachText in newPrefab.GetComponentsInChildren<TMP_Text>())
 			{
-				eachText.text = option.name;
+				if (eachText.GetComponentInParent<TMP_InputField>() == null) eachText.text = option.name;
 			}
 			foreach (Text eachText in newPrefab.GetComponentsInChildren<Text>())
 			{

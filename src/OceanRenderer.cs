@@ -63,10 +63,10 @@ public class OceanRenderer : MonoBehaviour
             // Tagged planets without a PlanetOcean component add no pass.
             if (oceanSettings != null)
             {
-                Material planetMat = new Material(oceanShader);
-                // Only planets with drawOcean set add their material to the chain.
+                // Only planets with drawOcean set add a material to the chain.
                 if (oceanSettings.drawOcean)
                 {
+                    Material planetMat = new Material(oceanShader);
                     planetMat.SetFloat("radius", oceanSettings.radius);
                     planetMat.SetColor("shallowCol", oceanSettings.shallowCol);
                     planetMat.SetColor("deepCol", oceanSettings.deepCol);
@@ -112,6 +112,7 @@ public class OceanRenderer : MonoBehaviour
         }
 
         RenderMaterials(source, destination, materials);
+        materials.ForEach(DestroyImmediate);
     }
 
     public static RenderTexture TemporaryRenderTexture(RenderTexture template)
@@ -145,9 +146,10 @@ public class OceanRenderer : MonoBehaviour
                     }
                     else
                     {
-                        // Intermediate targets take the destination's descriptor. They are
-                        // released only after every blit has read them.
-                        result = TemporaryRenderTexture(destination);
+                        // Intermediate targets take the destination's descriptor, or the source's
+                        // when the destination is the screen (null). They are released only after
+                        // every blit has read them.
+                        result = TemporaryRenderTexture(destination != null ? destination : source);
                         temporaryTextures.Add(result);
                     }
 
@@ -157,9 +159,11 @@ public class OceanRenderer : MonoBehaviour
             }
         }
 
-        if (result != destination)
+        if (resolution != destination)
         {
-            Graphics.Blit(resolution, destination, new Material(Shader.Find("Unlit/Texture")));
+            Material copy = new Material(Shader.Find("Unlit/Texture"));
+            Graphics.Blit(resolution, destination, copy);
+            DestroyImmediate(copy);
         }
 
         for (int i = 0; i < temporaryTextures.Count; i++)

@@ -9,9 +9,11 @@ public class Resource : MonoBehaviour
     public float supplyTime = 0.5f;
 
     float supplyCooldown;
+    float secondaryCooldown;
 
     public void Take()
     {
+        if (resourceSupplies.Count <= 0) return;
         supplyCooldown += Time.deltaTime;
 
         // Time accumulates only on frames that call Take, so holding the action for longer than
@@ -20,8 +22,7 @@ public class Resource : MonoBehaviour
         {
             supplyCooldown = 0;
             bool playerFulfilled = false;
-            // This loop runs until a supply passes its chance roll; an empty list or every chance
-            // at 0 never ends it.
+            // This loop runs until a supply passes its chance roll; every chance at 0 never ends it.
             while (!playerFulfilled)
             {
                 int rand = Random.Range(0, resourceSupplies.Count);
@@ -45,11 +46,10 @@ public class Resource : MonoBehaviour
     public void TakeSecondary()
     {
         if (secondaryResourceSupplies.Count <= 0) return;
-        // Unlike Take, this treats supplyCooldown as a timestamp, so calling both on the same
-        // resource mixes the two meanings.
-        if (Time.time - supplyCooldown > supplyTime)
+        // Unlike Take, this keeps a timestamp, in a field of its own.
+        if (Time.time - secondaryCooldown > supplyTime)
         {
-            supplyCooldown = Time.time;
+            secondaryCooldown = Time.time;
             bool playerFulfilled = false;
             while (!playerFulfilled)
             {

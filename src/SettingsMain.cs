@@ -157,9 +157,9 @@ public class SettingsMain : MonoBehaviour
                         // present at that moment is the one edited.
                         GameObject.FindGameObjectWithTag("PPV").GetComponent<PostProcessVolume>().profile.TryGetSettings(out ssr);
 
-                        // A new parameter object replaces the profile's preset instead of editing
-                        // it in place.
-                        ScreenSpaceReflectionPresetParameter newPreset = new ScreenSpaceReflectionPresetParameter();
+                        // The profile's own preset is edited in place: the volume applies the
+                        // parameters it gathered when the effect was made.
+                        ScreenSpaceReflectionPresetParameter newPreset = ssr.preset;
 
                         // SSR is switched on first so only index 0 switches it off. Index 0 still
                         // assigns the Lower preset.
@@ -187,9 +187,6 @@ public class SettingsMain : MonoBehaviour
                                 break;
                         }
 
-                        ssr.preset = newPreset;
-                        // This must come after the assignment on the line above, or the override
-                        // flag would land on the replaced parameter.
                         ssr.preset.overrideState = true;
                         // The choice index is stored, not the preset.
                         ConfigFile.Set(CS.SSR, val);

@@ -51,6 +51,7 @@ public class SunRenderer : MonoBehaviour
         materials.Add(planetMat);
 
         RenderMaterials(source, destination, materials);
+        DestroyImmediate(planetMat);
     }
 
     public static RenderTexture TemporaryRenderTexture(RenderTexture template)

@@ -54,9 +54,11 @@ public class InventoryTests : EngineTest
     [Fact]
     public void SlotsAndHotkeysUseItems()
     {
-        PlayerInfo info = Play((ItemID.Apple, 2), (ItemID.MiningBeam, 1), (ItemID.Knife, 1));
+        PlayerInfo info = Play((ItemID.Apple, 2), (ItemID.MiningBeam, 1), (ItemID.Knife, 1), (ItemID.Crowbar, 1));
         info.hunger = 0.5f;
         OpenLists();
+        Click("Crowbar");
+        Assert.Equal("Crowbar", Text("Top Right Name"));
         Click("Apple");
         Assert.Equal(0.6f, info.hunger, 4);
         Assert.Contains("Apple 1", Slots("Items"));
@@ -97,6 +99,25 @@ public class InventoryTests : EngineTest
         InputSystem.Hold("<Mouse>/leftButton", 600);
         Engine.Run(10f);
         Assert.True(tree == null);
+    }
+
+    [Fact]
+    public void MiningBeamOnAResourceWithOnlySecondarySuppliesGivesNothing()
+    {
+        PlayerInfo info = Play((ItemID.MiningBeam, 1));
+        Transform cam = GameObject.Find("ItemParent").transform.parent;
+        GameObject tree = GameObject.Find("Tree");
+        tree.GetComponent<Resource>().resourceSupplies.Clear();
+        ItemList.Use(ItemID.MiningBeam);
+        tree.transform.position = cam.position + cam.forward * 2f;
+        int exceptions = 0;
+        Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) exceptions++; };
+        Application.logMessageReceived += log;
+        InputSystem.Hold("<Mouse>/leftButton", 60);
+        Engine.Run(1f);
+        Application.logMessageReceived -= log;
+        Assert.Equal(0, exceptions);
+        Assert.Single(info.inventory);
     }
 
     [Fact]

@@ -65,6 +65,7 @@ public class MainMenuTests : EngineTest
             valid = true, insideShip = true, playerX = ground.x, playerY = ground.y, playerZ = ground.z, playerRotationY = 45,
             shipX = 5, shipY = 6, shipZ = 7, shipLanded = true, systemX = 3, systemY = 4, fuel = 7,
             inventory = "{" + (int)ItemID.Copper + ":3}", sunRotationX = 10,
+            health = 0.4f, shield = 0.3f, hunger = 0.6f, thirst = 0.7f, radiation = 0.8f,
         });
         StartGame();
         Click("Play");
@@ -76,6 +77,8 @@ public class MainMenuTests : EngineTest
         Assert.True(player.GetComponent<Movement>().insideShip);
         Assert.Equal(3, player.GetComponent<PlayerInfo>().inventory[ItemID.Copper]);
         Assert.Single(player.GetComponent<PlayerInfo>().inventory);
+        PlayerInfo info = player.GetComponent<PlayerInfo>();
+        Assert.Equal(new[] { 0.4, 0.3, 0.6, 0.7, 0.8 }, new[] { info.health, info.shield, info.hunger, info.thirst, info.radiation }.Select(v => System.Math.Round(v, 1)));
         Assert.Equal(new Vector3(5, 6, 7), GameObject.FindGameObjectWithTag("Ship").transform.position);
         Assert.True(GameObject.FindGameObjectWithTag("Ship").GetComponent<NewShipMovement>().landed);
         Assert.Equal(new Vector3Int(3, 4, 0), PlayerInfo.System);

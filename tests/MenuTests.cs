@@ -80,6 +80,7 @@ public class MenuTests : EngineTest
         ConfigFile.Set(CS.FOV, 0.25f);
         Do("click Settings");
         Assert.Equal(4, GameObject.Find("Section Tabs").transform.childCount);
+        Assert.Equal("text reset", GameObject.Find("Text Option(Clone)").GetComponentInChildren<TMP_InputField>().textComponent.text);
         Do("click Video");
         Assert.Equal(77.5f, Camera.main.fieldOfView);
         Do("set FOV 0.5", "set Screenspace Reflections Medium", "set Ambient Occlusion false", "set Bloom false", "set Outline true",
@@ -87,6 +88,7 @@ public class MenuTests : EngineTest
         var atmosphere = Camera.main.GetComponent<AtmosphereRenderer>();
         var ssr = Fx<ScreenSpaceReflections>();
         Assert.Equal((true, ScreenSpaceReflectionPreset.Medium, true), (ssr.active, ssr.preset.value, ssr.preset.overrideState));
+        Assert.Contains("ScreenSpaceReflections on Medium (override)", Get<PostProcessVolume>("PPV").effects);
         Assert.Equal((false, false, true), (Fx<AmbientOcclusion>().active, Fx<Bloom>().active, Fx<PostProcessOutline>().active));
         Assert.Equal((true, 7), (atmosphere.renderAtmosphere, atmosphere.scatterPoints));
         Assert.Equal((95f, 140, FullScreenMode.Windowed), (Camera.main.fieldOfView, Get<MeshGenerator>("ChunkGenerator").viewDistance, Screen.fullScreenMode));

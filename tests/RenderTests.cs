@@ -21,9 +21,10 @@ public class RenderTests : EngineTest
         var pa = Planets[0].GetComponent<PlanetAtmosphere>();
         pa.wavelengths = new Vector3(700, 538, 440);
         pa.scatteringStrength = 1;
-        int live = RenderTexture.liveTemporaries;
+        int live = RenderTexture.liveTemporaries, materials = Material.live;
         Engine.Step();
         Assert.Equal("Atmosphere Ocean Atmosphere Ocean Atmosphere Ocean Sun", Passes());
+        Assert.Equal(materials, Material.live);
         var passes = Camera.lastRendered.passes;
         Vector3 cam = Camera.main.transform.position;
         float[] dist = passes.Take(6).Select(m => { Vector4 c = m.GetVector("planetCentre"); return Vector3.Distance(cam, new Vector3(c.x, c.y, c.z)); }).ToArray();
@@ -33,7 +34,7 @@ public class RenderTests : EngineTest
         Assert.Equal(new[] { 0.107, 0.306, 0.683 }, new[] { k.x, k.y, k.z }.Select(v => System.Math.Round(v, 3)));
         Assert.Equal(pa.inverseRadius, atmos.GetFloat("planetRadius"));
         Assert.Equal(10, atmos.GetInt("numOpticalDepthPoints"));
-        Assert.Equal(Planets[0].GetComponent<PlanetOcean>().radius, passes[passes.IndexOf(atmos) + 1].GetFloat("radius"));
+        Assert.Equal(Planets[0].GetComponent<PlanetOcean>().radius, passes[passes.FindIndex(m => ReferenceEquals(m, atmos)) + 1].GetFloat("radius"));
         Assert.Equal(live, RenderTexture.liveTemporaries);
     }
 
@@ -85,7 +86,38 @@ public class RenderTests : EngineTest
         Start();
         Camera.main.GetComponent<AtmosphereRenderer>().renderOcean = false;
         foreach (var p in Planets) p.GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
+        int materials = Material.live;
         Engine.Step();
         Assert.Equal("Unlit/Texture Sun", Passes());
+        Assert.Equal(materials, Material.live);
+    }
+
+    // The last image effect of a camera that renders to the screen gets a null destination.
+    [Fact]
+    public void LastEffectWritesTheScreenThroughANullDestination()
+    {
+        Start();
+        Camera.main.GetComponent<SunRenderer>().enabled = false;
+        Engine.Step();
+        Assert.Equal("Atmosphere Ocean Atmosphere Ocean Atmosphere Ocean", Passes());
+        foreach (var p in Planets) p.GetComponent<PlanetAtmosphere>().drawAtmosphere = false;
+        Camera.main.GetComponent<AtmosphereRenderer>().renderOcean = false;
+        Engine.Step();
+        Assert.Equal("Unlit/Texture", Passes());
+    }
+
+    [Fact]
+    public void OceanEffectDrawsEachOceanAndCopiesWhenNoneDraws()
+    {
+        Start(play: false);
+        Object.Instantiate(Planets[0]).transform.position += Vector3.one * 50;
+        Engine.Step();
+        int materials = Material.live;
+        Engine.Step();
+        Assert.Equal("Ocean Ocean", Passes());
+        foreach (var p in Planets) p.GetComponent<PlanetOcean>().drawOcean = false;
+        Engine.Step();
+        Assert.Equal("Unlit/Texture", Passes());
+        Assert.Equal(materials, Material.live);
     }
 }

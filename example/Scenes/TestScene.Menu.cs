@@ -59,6 +59,8 @@ public static partial class Scenes
         GameObject made = Make("Control", option.transform, typeof(RectTransform), control);
         // A toggle made in the editor starts on.
         if (control == typeof(Toggle)) made.GetComponent<Toggle>().isOn = true;
+        // An input field shows its value in a text of its own.
+        if (control == typeof(TMP_InputField)) made.GetComponent<TMP_InputField>().textComponent = Label("Text", made.transform);
         Label("Label", option.transform);
         return option;
     }

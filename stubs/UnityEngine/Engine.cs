@@ -251,7 +251,11 @@ namespace UnityEngine
                 c.destroyed = true;
                 RemoveBehaviour(c);
             }
-            else if (!(obj is Component)) obj.destroyed = true;
+            else if (!(obj is Component))
+            {
+                obj.destroyed = true;
+                if (obj is Material) Material.live--;
+            }
         }
 
         static void RemoveBehaviour(Component c)

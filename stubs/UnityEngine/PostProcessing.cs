@@ -7,9 +7,13 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessEffectSettings : ScriptableObject
     {
         public bool active = true;
+        /// <summary>The parameters the volume applies, gathered once when the effect is added, as Unity does.</summary>
+        public List<ParameterOverride> parameters;
     }
 
-    public class ParameterOverride<T>
+    public abstract class ParameterOverride { }
+
+    public class ParameterOverride<T> : ParameterOverride
     {
         public T value;
         public bool overrideState;
@@ -29,7 +33,14 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessProfile : ScriptableObject
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
-        public T AddSettings<T>() where T : PostProcessEffectSettings, new() { var s = new T(); settings.Add(s); return s; }
+        public T AddSettings<T>() where T : PostProcessEffectSettings, new()
+        {
+            var s = new T();
+            s.parameters = typeof(T).GetFields().Where(f => typeof(ParameterOverride).IsAssignableFrom(f.FieldType))
+                .Select(f => (ParameterOverride)f.GetValue(s)).ToList();
+            settings.Add(s);
+            return s;
+        }
         public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
         {
             outSetting = settings.OfType<T>().FirstOrDefault();
@@ -41,9 +52,9 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public PostProcessProfile profile;
 
-        /// <summary>Stand-in only, for the example's inspect: each effect, on or off, SSR with its preset.</summary>
+        /// <summary>Stand-in only, for the example's inspect: each effect, on or off, and the parameters it applies.</summary>
         public string[] effects => profile == null ? new string[0] : profile.settings.Select(s => s.GetType().Name + (s.active ? " on" : " off")
-            + (s is ScreenSpaceReflections r ? " " + r.preset.value + (r.preset.overrideState ? " (override)" : "") : "")).ToArray();
+            + string.Concat(s.parameters.OfType<ScreenSpaceReflectionPresetParameter>().Select(p => " " + p.value + (p.overrideState ? " (override)" : "")))).ToArray();
     }
 }
 

@@ -24,7 +24,9 @@ namespace UnityEngine
         public Shader shader;
         /// <summary>Stand-in only: the properties set, by name.</summary>
         public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Material(Shader shader) { this.shader = shader; }
+        /// <summary>Stand-in only: how many materials are made and not destroyed.</summary>
+        public static int live;
+        public Material(Shader shader) { this.shader = shader; live++; }
         public void SetFloat(string name, float value) => properties[name] = value;
         public void SetInt(string name, int value) => properties[name] = value;
         public void SetColor(string name, Color value) => properties[name] = value;
@@ -108,10 +110,14 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        /// <summary>The destination gets the source's passes and fill, then this material.</summary>
+        /// <summary>Stand-in only: what a blit to null writes, the frame's screen or the camera's target.</summary>
+        internal static RenderTexture backBuffer;
+
+        /// <summary>The destination (null: the back buffer) gets the source's passes and fill, then this material.</summary>
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
             var src = source as RenderTexture;
+            dest = dest ?? backBuffer;
             dest.passes.Clear();
             if (src != null) { dest.passes.AddRange(src.passes); dest.fill = src.fill; }
             dest.passes.Add(mat);
@@ -140,20 +146,21 @@ namespace UnityEngine
         public void Render() { if (targetTexture != null) Fill(targetTexture); }
 
         /// <summary>The main camera's image, then its image effects in component order, each reading the
-        /// one before; the last writes the camera's destination.</summary>
+        /// one before; the last writes the camera's destination, null when it renders to the screen.</summary>
         internal static void RenderFrame()
         {
             Camera cam = main;
             if (cam == null) return;
             RenderTexture dest = cam.targetTexture ?? new RenderTexture(Screen.width, Screen.height, 24);
+            Graphics.backBuffer = dest;
             var effects = cam.GetComponents<MonoBehaviour>().Where(mb => mb.started && mb.isActiveAndEnabled &&
                 mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
                     null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null) != null).ToList();
             RenderTexture src = cam.Fill(effects.Count == 0 ? dest : RenderTexture.GetTemporary(dest.descriptor));
             for (int i = 0; i < effects.Count; i++)
             {
-                RenderTexture dst = i == effects.Count - 1 ? dest : RenderTexture.GetTemporary(dest.descriptor);
-                dst.passes.Clear();
+                RenderTexture dst = i == effects.Count - 1 ? cam.targetTexture : RenderTexture.GetTemporary(dest.descriptor);
+                if (dst != null) dst.passes.Clear();
                 Engine.Send(effects[i], "OnRenderImage", src, dst);
                 RenderTexture.ReleaseTemporary(src);
                 src = dst;

@@ -167,6 +167,8 @@ namespace TMPro
     {
         public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        /// <summary>The text that shows the field's value.</summary>
+        public TMP_Text textComponent;
         string current = "";
 
         public string text
@@ -177,6 +179,7 @@ namespace TMPro
                 value ??= "";
                 if (value == current) return;
                 current = value;
+                if (textComponent != null) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }
