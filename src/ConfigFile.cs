@@ -39,8 +39,7 @@ public class ConfigFile
 	public static string ConfigPath = Application.persistentDataPath + "/config.dat";
     public static Config Read()
     {
-		Config cfg = JsonUtility.FromJson<Config>(File.ReadAllText(ConfigPath));
-		return cfg;
+		return JsonUtility.FromJson<Config>(File.ReadAllText(ConfigPath));
 	}
     /// <summary>
     /// Reads, changes and rewrites the entire file on each call. The value must be boxed as the

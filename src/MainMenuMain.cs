@@ -67,7 +67,7 @@ public class MainMenuMain : MonoBehaviour
         texture2D.SetPixels(colors);
         WindowIconTools.SetIcon(texture2D, WindowIconKind.Small);
         WindowIconTools.SetIcon(texture2D, WindowIconKind.Big);
-        WindowIconTools.SetOverlayIcon((Texture2D)texture2D, "");
+        WindowIconTools.SetOverlayIcon(texture2D, "");
     }
     void Start()
 	{
@@ -413,8 +413,7 @@ public class SaveFormatter : MonoBehaviour
         string path = Application.persistentDataPath + "/save" + saveNum + ".dat";
         if (File.Exists(path))
         {
-            FormattedSave data = JsonUtility.FromJson<FormattedSave>(File.ReadAllText(path));
-            return data;
+            return JsonUtility.FromJson<FormattedSave>(File.ReadAllText(path));
         }
         else
         {

@@ -337,7 +337,7 @@ public class Movement : MonoBehaviour
             print("Unallowed cast " + e);
             return null;
         }
-        Mesh mesh = meshCollider.sharedMesh as Mesh;
+        Mesh mesh = meshCollider.sharedMesh;
 
         // Converts the hit triangle to an index-buffer offset, then walks submeshes subtracting
         // each one's index count until the offset falls inside one; that submesh index picks the

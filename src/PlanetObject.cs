@@ -53,8 +53,6 @@ public class PlanetObject : MonoBehaviour
             //find the object's normal
             Vector3 normal = (transform.position - pos).normalized;
 
-            TestPlanet tp = closestPlanet.GetComponent<TestPlanet>();
-
             //float it towards the planet
             Vector3 localToWorld = LocalToWorldVector(transform.rotation, Vector3.up);
 

@@ -157,33 +157,30 @@ public class SettingsMain : MonoBehaviour
                         // present at that moment is the one edited.
                         GameObject.FindGameObjectWithTag("PPV").GetComponent<PostProcessVolume>().profile.TryGetSettings(out ssr);
 
-                        // The profile's own preset is edited in place: the volume applies the
-                        // parameters it gathered when the effect was made.
-                        ScreenSpaceReflectionPresetParameter newPreset = ssr.preset;
-
                         // SSR is switched on first so only index 0 switches it off. Index 0 still
                         // assigns the Lower preset.
                         ssr.active = true;
 
                         // Indices follow the choices order Off, Low, Medium, High, Ultra. Ultra
-                        // maps to Overkill.
+                        // maps to Overkill. The profile's own preset is edited in place: the volume
+                        // applies the parameters it gathered when the effect was made.
                         switch (val)
                         {
                             case 0:
-                                newPreset.value = ScreenSpaceReflectionPreset.Lower;
+                                ssr.preset.value = ScreenSpaceReflectionPreset.Lower;
                                 ssr.active = false;
                                 break;
                             case 1:
-                                newPreset.value = ScreenSpaceReflectionPreset.Low;
+                                ssr.preset.value = ScreenSpaceReflectionPreset.Low;
                                 break;
                             case 2:
-                                newPreset.value = ScreenSpaceReflectionPreset.Medium;
+                                ssr.preset.value = ScreenSpaceReflectionPreset.Medium;
                                 break;
                             case 3:
-                                newPreset.value = ScreenSpaceReflectionPreset.High;
+                                ssr.preset.value = ScreenSpaceReflectionPreset.High;
                                 break;
                             case 4:
-                                newPreset.value = ScreenSpaceReflectionPreset.Overkill;
+                                ssr.preset.value = ScreenSpaceReflectionPreset.Overkill;
                                 break;
                         }
 
