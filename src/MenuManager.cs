@@ -123,9 +123,9 @@ public class MenuManager : MonoBehaviour
 				List<TMP_Dropdown.OptionData> data = new List<TMP_Dropdown.OptionData>();
 				for (int x = 0; x < choiceOpt.choices.Count; x++)
 				{
-					TMP_Dropdown.OptionData data1 = new TMP_Dropdown.OptionData();
-					data1.text = choiceOpt.choices[x];
-					data.Add(data1);
+					TMP_Dropdown.OptionData optionData = new TMP_Dropdown.OptionData();
+					optionData.text = choiceOpt.choices[x];
+					data.Add(optionData);
 				}
 
 				choiceOpt.connectedDropdown.AddOptions(data);

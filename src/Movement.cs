@@ -429,7 +429,7 @@ public class PlayerInfo : MonoBehaviour
 
     [Range(0f, 1f)] public float stamina = 1f;
 
-    public ItemID equippedItem = 0;
+    public ItemID equippedItem = ItemID.None;
 
     public Dictionary<ItemID, int> inventory = new Dictionary<ItemID, int> { { ItemID.MiningBeam, 1 }, { ItemID.Knife, 1 }, { ItemID.DirtyWater, 10 }, { ItemID.Copper, 1 }, { ItemID.Iron, 1 }, { ItemID.Fibre, 2 } };
 
@@ -625,7 +625,7 @@ public class PlayerInfo : MonoBehaviour
             TopRightText.text = "";
         }
 
-        TopRightName.text = equippedItem == 0 ? "" : Items.get[equippedItem].name;
+        TopRightName.text = equippedItem == ItemID.None ? "" : Items.get[equippedItem].name;
 
         health = Mathf.Clamp01(health);
         shield = Mathf.Clamp01(shield);

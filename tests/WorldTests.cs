@@ -19,7 +19,7 @@ public class WorldTests : EngineTest
 
     static void Hold(string control, float seconds)
     {
-        InputSystem.Hold(control, Mathf.RoundToInt(seconds * 60));
+        InputSystem.Hold(control, Mathf.RoundToInt(seconds / Engine.FrameTime));
         Engine.Run(seconds);
     }
 
