@@ -20,15 +20,11 @@ public class ItemParent : MonoBehaviour
     {
         ItemParent iP = GameObject.Find("ItemParent").GetComponent<ItemParent>();
 
-        if (id == ItemID.None)
-        {
-            if (iP.currentChild != null) Destroy(iP.currentChild);
-            return;
-        }
         if (iP.currentChild != null)
         {
             Destroy(iP.currentChild);
         }
+        if (id == ItemID.None) return;
 
         // IDs missing from prefabIndex throw here.
         iP.currentChild = Instantiate(iP.prefabs[prefabIndex[id]], iP.transform);
